@@ -1,0 +1,11 @@
+using System;
+
+namespace CYREZO.Index
+{
+    public sealed class Posting
+    {
+        public Posting()
+        {
+        }
+    }
+}

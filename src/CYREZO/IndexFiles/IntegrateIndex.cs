@@ -1,0 +1,198 @@
+using System;
+using System.Collections;
+using System.Text;
+using System.Data.SqlClient;
+using Lucene.Net.Index;
+using Lucene.Net.Analysis;
+using Lucene.Net.Documents;
+using System.IO;
+using Lucene.Net.Search;
+using Lucene.Net.QueryParsers;
+using CYREZO.Utility;
+using CYREZO.Parsing;
+using CYREZO.SemCategorization;
+using Connet;
+
+namespace CYREZO.IndexFiles
+{
+    public class IntegrateIndex
+    {
+        IndexWriter writer;
+        public IntegrateIndex()
+        {
+        }
+        public void IndexFilesVideo(string indexDir)
+        {
+            //创建索引文件夹
+            if (!Directory.Exists(indexDir)) 
+                Directory.CreateDirectory(indexDir);
+            try
+            {//构造索引器
+                CnSegAnalyzer analyzer = new CnSegAnalyzer();
+                if (File.Exists(indexDir + "\\segments"))
+                {
+                    writer = new IndexWriter(indexDir, analyzer, false);
+                }
+                else
+                {
+                    writer = new IndexWriter(indexDir, analyzer, true);
+                }
+                if (Server.CurServer.Database == null)
+                    throw new ArgumentNullException("数据库没有连接成功！");
+                String sqlstring = "select * from fileInfos where fileIndexed='0'";
+                SqlCommand myCommand = new SqlCommand();
+                myCommand.Connection = (SqlConnection)Server.CurServer.Database;
+                myCommand.CommandText = sqlstring;
+                SqlDataReader myreader = myCommand.ExecuteReader();
+                while (myreader.Read())
+                {
+                    try
+                    {
+                        int fileId = myreader.GetInt32(0);
+                        string fileTitle = myreader.GetString(1).ToString();
+                        DateTime fileDate = myreader.GetDateTime(3);
+                        string fileFrom = myreader.GetString(2).ToString();
+                        String fileUrl = myreader.GetString(4);
+                        int fileType = myreader.GetInt32(7);
+                        if (myreader.IsDBNull(6))
+                            continue; ;
+                        string extendName = myreader.GetString(6).Trim();
+                        //添加索引域
+                        Document doc = new Document();
+                        Field fileIdField = new Field("fileId", fileId.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(fileIdField);
+                        Field fileUrlField = new Field("fileUrl", fileUrl, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(fileUrlField);
+                        Field fileFromField = new Field("fileFrom", fileFrom, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(fileFromField);
+                        Field fileTitleField = new Field("fileTitle", fileTitle, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.NO);
+                        doc.Add(fileTitleField);
+                        string strMiddle = "";
+                        if (fileType == 0)
+                        {
+                            if (!File.Exists(fileFrom))
+                                continue;
+                            if (extendName.Trim() == ".txt")
+                            {
+                                strMiddle = Parser.Parse(fileFrom);
+                            }
+                            else
+                            {
+                                StreamReader sr = new StreamReader(fileFrom, Encoding.Default);
+                                strMiddle = sr.ReadToEnd();
+                                sr.Close();
+                                Encoding htmlEncoding = Parser.GetHtmlEncoding(strMiddle);
+                                if (!htmlEncoding.Equals(Encoding.Default))
+                                {
+                                    sr = new StreamReader(fileFrom, htmlEncoding);
+                                    strMiddle = sr.ReadToEnd();
+                                    sr.Close();
+                                }
+                            }
+                            Field fileContentField = new Field("fileContent", strMiddle, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.YES);
+                            doc.Add(fileContentField);
+                        }
+                        else if (fileType == 1 || fileType == 2)
+                        {
+                            if (myreader.IsDBNull(5))
+                                continue;
+                            strMiddle = myreader.GetString(5);
+                            Field fileContentField = new Field("fileContent", strMiddle, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.YES);
+                            doc.Add(fileContentField);
+                        }
+                        else
+                        {
+                            continue;
+                        }
+                        Categorization categorization = new Categorization(Server.CurServer.CurDomain, new StringReader(strMiddle));
+                        ArrayList arrOut = categorization.Results();
+                        for (int i = 0; i < arrOut.Count; i++)
+                        {
+                            Field fileCategoryField = new Field("fileCategory", ((CItemOut)arrOut[i]).kn.Name.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                            Field fileCateScoreField = new Field("fileCateScore", ((CItemOut)arrOut[i]).fWeight.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                            doc.Add(fileCategoryField);
+                            doc.Add(fileCateScoreField);
+                        }
+                        Field fileTypeField = new Field("fileType", myreader.GetInt32(7).ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(fileTypeField);
+
+                        Field fileDateField = new Field("fileDate", fileDate.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.YES);
+                        doc.Add(fileDateField);
+
+                        if (myreader.IsDBNull(9) && myreader.IsDBNull(10) && myreader.IsDBNull(11))
+                            continue;
+                        Field treeNameField = new Field("treeName", myreader.GetString(9), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(treeNameField);
+                        Field nodeSerField = new Field("nodeSer", myreader.GetString(10), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(nodeSerField);
+                        Field fWeightField = new Field("fWeight", myreader.GetDouble(11).ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(fWeightField);
+                        //将文档添加到索引
+                        writer.AddDocument(doc);
+                    }
+                    catch (Exception e)
+                    {
+                    }
+                }
+                myreader.Close();
+
+                string sqlString = "SELECT * FROM mobile WHERE (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null or knownodeserial !='0')";
+                myCommand.CommandText = sqlString;
+                SqlDataReader myReader = myCommand.ExecuteReader();
+                while (myReader.Read())
+                {
+                    try
+                    {
+                        //添加索引域
+                        Document doc = new Document();
+                        String dataId = myReader["dataId"].ToString().Trim();
+                        Field dataIdField = new Field("dataId", dataId.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(dataIdField);
+                        String code = myReader["code"].ToString().Trim();
+                        Field codeField = new Field("code", code.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(codeField);
+                        String brand = myReader["brand"].ToString().Trim();
+                        Field brandField = new Field("brand", brand.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(brandField);
+                        String knowtreename = myReader["knowTreeName"].ToString().Trim();
+                        Field knowtreenameField = new Field("knowTreeName", knowtreename.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(knowtreenameField);
+                        //可能会有多个
+                        String knowNodeSerial = myReader["knowNodeSerial"].ToString().Trim();
+                        Field knowNodeSerialField = new Field("knowNodeSerial", knowNodeSerial, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.YES);
+                        doc.Add(knowNodeSerialField);
+
+                        Field fWeightField = new Field("fWeight", "1.0", Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.YES);
+                        doc.Add(fWeightField);
+
+                        Field fileTypeField = new Field("fileType", "3", Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        doc.Add(fileTypeField);
+                        //将文档添加到索引
+                        writer.AddDocument(doc);
+                    }
+                    catch (Exception e) 
+                    {
+                    }
+                }
+                myReader.Close();
+
+                writer.SetUseCompoundFile(true);
+                writer.Optimize();
+                writer.Close();
+                //更新数据库中的状态
+                string updateSql = "update fileInfos set fileIndexed='1' where fileIndexed='0'";
+                myCommand.CommandText = updateSql;
+                myCommand.Connection = (SqlConnection)Server.CurServer.Database;
+                myCommand.ExecuteNonQuery();
+                string updateSql1 = "update mobile set isIndex='1' where (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null or knownodeserial !='0')";
+                myCommand.CommandText = updateSql1;
+                myCommand.Connection = (SqlConnection)Server.CurServer.Database;
+                myCommand.ExecuteNonQuery();
+            }
+            catch (Exception e)
+            {
+                throw new ArgumentNullException(e.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CYREZO.Query
+{
+	public abstract class AbsQueryTerm
+	{
+		public abstract double getWeight();
+	}
+}

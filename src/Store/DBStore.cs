@@ -1,0 +1,15 @@
+using System.Data.SqlClient;
+
+namespace VSESOA.Store
+{
+	/// <summary>
+	/// Summary description for DBStore.
+	/// </summary>
+	public class DBStore
+	{
+		public DBStore()
+		{
+		}
+	}
+    
+}
