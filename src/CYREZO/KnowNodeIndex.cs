@@ -10,7 +10,6 @@ using CYREZO.SemCategorization;
 using Lucene.Net.Index;
 using Lucene.Net.Documents;
 using Lucene.Net.Analysis;
-using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Search;
 
 

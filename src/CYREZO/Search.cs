@@ -4,10 +4,8 @@ using System.Text;
 using System.Collections;
 using Lucene.Net.Documents;
 using Lucene.Net.Analysis;
-using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Search;
 using Lucene.Net.Index;
-using Lucene.Net.QueryParsers;
 
 using System.Data;
 using System.Data.SqlClient;

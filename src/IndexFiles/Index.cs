@@ -1,11 +1,9 @@
 using System;
 using System.IO;
-using Connet.Utility;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
 using Lucene.Net.Analysis;
 using CYREZO.Utility;
-using Utility;
 using System.Data.SqlClient;
 
 namespace CYREZO.IndexFiles
@@ -28,7 +26,7 @@ namespace CYREZO.IndexFiles
             {
                 /*建立中文分析器*/
                 CnSegAnalyzer CsAnalyzer = new CnSegAnalyzer();
-                if (File.Exists(indexDir + "\\segments"))
+                if (IndexReader.IndexExists(indexDir))
                 {
                     writer = new IndexWriter(indexDir, CsAnalyzer, false);
                 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
-using CYREZO.Connet;
+using Connet;
 using CYREZO.Query;
 using CYREZO.Utility;
 namespace CYREZO.Searcher
@@ -518,7 +518,7 @@ namespace CYREZO.Searcher
 		}
 		public DataTable[] Results(string strQuery,int start)
 		{
-			CYREZO.Connet.KnowNode kNode = null;
+			Connet.KnowNode kNode = null;
 			return Results(strQuery, kNode, start);
 		}
 		/// <summary>

@@ -5,7 +5,6 @@ using Lucene.Net.Index;
 using Lucene.Net.Analysis; 
 using System.IO;
 
-using Lucene.Net.QueryParsers;
 using Lucene.Net.Search;
 
 using System.Data.SqlClient;
@@ -40,7 +39,7 @@ namespace CYREZO.IndexFiles
                 CnSegAnalyzer analyzer = new CnSegAnalyzer();
 
                 //索引已存在则添加索引
-                if (File.Exists(indexDir + @"\segments"))
+                if (IndexReader.IndexExists(indexDir))
                     writer = new IndexWriter(indexDir, analyzer, false);
                 else //不存在则创建索引
                     writer = new IndexWriter(indexDir, analyzer, true);

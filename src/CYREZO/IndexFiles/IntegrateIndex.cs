@@ -7,7 +7,6 @@ using Lucene.Net.Analysis;
 using Lucene.Net.Documents;
 using System.IO;
 using Lucene.Net.Search;
-using Lucene.Net.QueryParsers;
 using CYREZO.Utility;
 using CYREZO.Parsing;
 using CYREZO.SemCategorization;
@@ -29,7 +28,7 @@ namespace CYREZO.IndexFiles
             try
             {//构造索引器
                 CnSegAnalyzer analyzer = new CnSegAnalyzer();
-                if (File.Exists(indexDir + "\\segments"))
+                if (IndexReader.IndexExists(indexDir))
                 {
                     writer = new IndexWriter(indexDir, analyzer, false);
                 }

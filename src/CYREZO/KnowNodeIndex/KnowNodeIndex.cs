@@ -4,7 +4,6 @@ using Lucene.Net.Documents;
 using Lucene.Net.Index;
 using Lucene.Net.Analysis; 
 
-using Lucene.Net.QueryParsers;
 using Lucene.Net.Search;
 
 using System.Data.Common;

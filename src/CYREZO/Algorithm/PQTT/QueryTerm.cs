@@ -235,7 +235,7 @@ namespace CYREZO.Query
         /// </summary>
         /// <param name="targetArrayList"></param>
         /// <param name="ps"></param>
-		private void ConnetTxtToConpSerial(ArrayList targetArrayList, Parsing ps)
+		private void ConnetTxtToConpSerial(ArrayList targetArrayList, Connet.Parsing ps)
 		{
 			try
 			{
@@ -243,14 +243,14 @@ namespace CYREZO.Query
 				{
 					Type theType = obj.GetType();
 					if(theType.FullName == "Connet.Text" || theType.FullName == "Connet.Paragraph" || theType.FullName == "Connet.SentGroup")
-						ConnetTxtToConpSerial(targetArrayList, (Parsing)obj);
+						ConnetTxtToConpSerial(targetArrayList, (Connet.Parsing)obj);
 					else if(theType.FullName == "Connet.Sentence")
 					{
-						for(int i=0;i<((Parsing)obj).Member.Count;i++)
+						for(int i=0;i<((Connet.Parsing)obj).Member.Count;i++)
 						{
-							if(!Utilities.emptyWordHashTb.ContainsKey(((Parsing)obj).Member[i].ToString()))
+							if(!Utilities.emptyWordHashTb.ContainsKey(((Connet.Parsing)obj).Member[i].ToString()))
 							{
-								targetArrayList.Add(((Parsing)obj).Member[i]);
+								targetArrayList.Add(((Connet.Parsing)obj).Member[i]);
 							}
 						}
 					}

@@ -1,4 +1,4 @@
-using CYREZO.Connet;
+using Connet;
 namespace CYREZO.Query
 {
 	/// <summary>

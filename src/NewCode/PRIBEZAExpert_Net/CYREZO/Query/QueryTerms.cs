@@ -498,7 +498,7 @@ namespace CYREZO.Query
         /// <param name="targetArrayList">串行化队列</param>
         /// <param name="ps">解析的文本</param>
         /// <returns></returns>
-        private bool ConnetTxtToConpSerial(ArrayList targetArrayList, Parsing ps)
+        private bool ConnetTxtToConpSerial(ArrayList targetArrayList, Connet.Parsing ps)
         {
             try
             {
@@ -506,7 +506,7 @@ namespace CYREZO.Query
                 {
                     if (member is Text || member is Paragraph || member is SentGroup)
                     {
-                        ConnetTxtToConpSerial(targetArrayList, (Parsing)member);    //递归
+                        ConnetTxtToConpSerial(targetArrayList, (Connet.Parsing)member);    //递归
                     }
                     else if (member is Sentence)
                     {
