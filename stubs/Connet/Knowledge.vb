@@ -255,23 +255,15 @@ Namespace Connet
 
     ''' <summary>The knowledge nodes associated with a concept.</summary>
     Public Class AssocNode
-        Private ReadOnly _concept As Global.Connet.Concept
         Private ReadOnly _assocList As New ArrayList()
 
         Public Sub New(c As Global.Connet.Concept)
-            _concept = c
         End Sub
 
         ''' <summary>The associated nodes (KnowNode).</summary>
         Public ReadOnly Property AssocList As ArrayList
             Get
                 Return _assocList
-            End Get
-        End Property
-
-        Public ReadOnly Property Concept As Global.Connet.Concept
-            Get
-                Return _concept
             End Get
         End Property
     End Class
