@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using CYREZO.IndexFiles;
 using CYREZO.Query;
 using CYREZO.Searcher;
 using CYREZO.Utility;
@@ -119,6 +120,17 @@ namespace CYREZO.Tests
 			string shortText = (string)search.GetTableAbstract(new string[] { "4" }).Rows[0]["fileAbstract"];
 			Assert.StartsWith("摩托罗拉发布新款", shortText);
 			Assert.EndsWith("<font color=#C60A00>音乐</font>播放时间长。", shortText);
+		}
+
+		[Fact]
+		public void IndexersAddToAnIndexThatExists()
+		{
+			for (int run = 0; run < 2; run++)
+			{
+				SampleFixture.Execute("update fileInfos set fileIndexed='0'");
+				new IndexingFiles().IndexFiles("c:\\twice");
+			}
+			Assert.Equal(new string[] { "1", "1" }, SampleFixture.Stored(SampleFixture.Find("c:\\twice", "fileId", "1"), "fileId"));
 		}
 
 		[Fact]

@@ -41,9 +41,14 @@ namespace CYREZO.Tests
 
 		public static void Unmark()
 		{
+			Execute("update fileInfos set fileIndexed='0'; update mobile set isIndex=NULL");
+		}
+
+		public static void Execute(string sql)
+		{
 			SqlCommand cmd = new SqlCommand();
 			cmd.Connection = (SqlConnection)Server.CurServer.Database;
-			cmd.CommandText = "update fileInfos set fileIndexed='0'; update mobile set isIndex=NULL";
+			cmd.CommandText = sql;
 			cmd.ExecuteNonQuery();
 		}
 

@@ -21,18 +21,17 @@ namespace Lucene.Net.Index
 	/// <summary>Reads an index kept in a folder (a 4.8 DirectoryReader).</summary>
 	public sealed class IndexReader
 	{
-		private L48Store.Directory directory;
 		internal L48Index.DirectoryReader reader;
 
-		private IndexReader(L48Store.Directory directory, L48Index.DirectoryReader reader)
+		private IndexReader(L48Index.DirectoryReader reader)
 		{
-			this.directory = directory; this.reader = reader;
+			this.reader = reader;
 		}
 
 		public static IndexReader Open(string dir)
 		{
 			L48Store.Directory d = OpenDirectory(dir);
-			try { return new IndexReader(d, L48Index.DirectoryReader.Open(d)); }
+			try { return new IndexReader(L48Index.DirectoryReader.Open(d)); }
 			catch { d.Dispose(); throw; }
 		}
 
@@ -42,13 +41,6 @@ namespace Lucene.Net.Index
 			if (!System.IO.Directory.Exists(dir)) return false;
 			using (L48Store.Directory d = OpenDirectory(dir))
 				return L48Index.DirectoryReader.IndexExists(d);
-		}
-
-		public void Close()
-		{
-			if (reader == null) return;
-			reader.Dispose(); directory.Dispose();
-			reader = null; directory = null;
 		}
 
 		internal static L48Store.Directory OpenDirectory(string dir)

@@ -87,14 +87,12 @@ namespace Lucene.Net.Search
 		private L48Search.IndexSearcher searcher;
 		private L48Search.ScoreDoc[] scoreDocs;
 		private Document[] docs;
-		private float scoreNorm = 1.0f;
 
 		internal Hits(L48Search.IndexSearcher searcher, L48Search.TopDocs top)
 		{
 			this.searcher = searcher;
 			scoreDocs = top.ScoreDocs;
 			docs = new Document[scoreDocs.Length];
-			if (scoreDocs.Length > 0 && top.MaxScore > 1.0f) scoreNorm = 1.0f / top.MaxScore;   // as 2.0: top score at most 1
 		}
 
 		public int Length() { return scoreDocs.Length; }
@@ -114,7 +112,5 @@ namespace Lucene.Net.Search
 			}
 			return docs[i];
 		}
-
-		public float Score(int i) { return scoreDocs[i].Score * scoreNorm; }
 	}
 }
