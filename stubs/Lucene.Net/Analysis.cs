@@ -1,5 +1,5 @@
 // Stand-in for Lucene.Net 2.0 (not served): the 2.0 analysis names, whose tokens the
-// IndexWriter hands on to the served Lucene.Net 4.8.0-beta00018 (see IndexWriter.cs).
+// IndexWriter hands on to the served Lucene.Net 4.8.0-beta00018 (see Index.cs).
 using System.IO;
 
 namespace Lucene.Net.Analysis

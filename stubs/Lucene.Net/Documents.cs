@@ -1,5 +1,5 @@
 // Stand-in for Lucene.Net 2.0 (not served): the 2.0 Document and Field, turned into fields of
-// the served Lucene.Net 4.8.0-beta00018 by the IndexWriter (see IndexWriter.cs).
+// the served Lucene.Net 4.8.0-beta00018 by the IndexWriter (see Index.cs).
 using System;
 using System.Collections;
 

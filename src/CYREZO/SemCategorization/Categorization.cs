@@ -66,13 +66,11 @@ namespace CYREZO.SemCategorization
 			int total = 0;
 			foreach (KnowNode kn in nodes)
 				total += (int)counts[kn];
-			ArrayList results = new ArrayList();
-			foreach (KnowNode kn in nodes)
-				results.Add(new CItemOut(kn, (float)(int)counts[kn] / total));
 			//按权重从大到小，权重相同时保持先后
 			ArrayList sorted = new ArrayList();
-			foreach (CItemOut item in results)
+			foreach (KnowNode kn in nodes)
 			{
+				CItemOut item = new CItemOut(kn, (float)(int)counts[kn] / total);
 				int i = 0;
 				while (i < sorted.Count && ((CItemOut)sorted[i]).fWeight >= item.fWeight)
 					i++;
