@@ -15,7 +15,6 @@ Namespace Connet
         Private ReadOnly _curDomain As Global.Connet.Domain
 
         Public Sub New(database As DbConnection)
-            If database Is Nothing Then Throw New ArgumentNullException(NameOf(database))
             If database.State <> ConnectionState.Open Then database.Open()
             _database = database
             _curDomain = New Global.Connet.Domain(database)
@@ -177,13 +176,6 @@ Namespace Connet
 
         Private Shared Function Flag(o As Object, whenNull As Boolean) As Boolean
             If o Is Nothing OrElse TypeOf o Is DBNull Then Return whenNull
-            If TypeOf o Is Boolean Then Return CBool(o)
-            If TypeOf o Is String Then
-                Dim s = CStr(o).Trim()
-                Dim b As Boolean
-                If Boolean.TryParse(s, b) Then Return b
-                Return s <> "" AndAlso s <> "0"
-            End If
             Return Convert.ToInt64(o, CultureInfo.InvariantCulture) <> 0
         End Function
     End Class

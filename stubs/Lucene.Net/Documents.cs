@@ -1,6 +1,5 @@
 // Stand-in for Lucene.Net 2.0 (not served): the 2.0 Document and Field, turned into fields of
 // the served Lucene.Net 4.8.0-beta00018 by the IndexWriter (see Index.cs).
-using System;
 using System.Collections;
 
 namespace Lucene.Net.Documents
@@ -20,12 +19,6 @@ namespace Lucene.Net.Documents
 
 		public Field(string name, string value, Store store, Index index, TermVector termVector)
 		{
-			if (name == null) throw new ArgumentNullException("name", "name cannot be null");
-			if (value == null) throw new ArgumentNullException("value", "value cannot be null");
-			if (index == Index.NO && store == Store.NO)
-				throw new ArgumentException("it doesn't make sense to have a field that is neither indexed nor stored");
-			if (index == Index.NO && termVector != TermVector.NO)
-				throw new ArgumentException("cannot store term vector information for a field that is not indexed");
 			this.name = name; this.value = value;
 			this.store = store; this.index = index; this.termVector = termVector;
 		}
