@@ -71,19 +71,21 @@ namespace System.Data.SqlClient
 					using (SqliteDataReader reader = command.ExecuteReader())
 					{
 						DataTable table = ds.Tables.Contains(tableName) ? ds.Tables[tableName] : ds.Tables.Add(tableName);
+						string[] names = new string[reader.FieldCount];
 						Type[] types = new Type[reader.FieldCount];
-						for (int i = 0; i < types.Length; i++)
+						for (int i = 0; i < names.Length; i++)
 						{
+							names[i] = reader.GetName(i);
 							types[i] = ClrType(reader.GetDataTypeName(i));
-							if (!table.Columns.Contains(reader.GetName(i))) table.Columns.Add(reader.GetName(i), types[i]);
+							if (!table.Columns.Contains(names[i])) table.Columns.Add(names[i], types[i]);
 						}
 
 						int count = 0;
 						while (reader.Read())
 						{
 							DataRow row = table.NewRow();
-							for (int i = 0; i < types.Length; i++)
-								row[reader.GetName(i)] = reader.IsDBNull(i) ? DBNull.Value : Value(reader, i, types[i]);
+							for (int i = 0; i < names.Length; i++)
+								row[names[i]] = reader.IsDBNull(i) ? DBNull.Value : Value(reader, i, types[i]);
 							table.Rows.Add(row);
 							row.AcceptChanges();
 							count++;
