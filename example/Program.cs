@@ -95,9 +95,9 @@ namespace CYREZO.Example
 
 		public static void CreateDatabase(string dbFile)
 		{
-			SqlConnection conn = new SqlConnection("Data Source=" + dbFile);
+			using SqlConnection conn = new SqlConnection("Data Source=" + dbFile);
 			conn.Open();
-			SqlCommand cmd = new SqlCommand();
+			using SqlCommand cmd = new SqlCommand();
 			cmd.Connection = conn;
 			foreach (string name in new string[] { "schema.sql", "knowbase.sql", "sample.sql" })
 			{
