@@ -135,6 +135,15 @@ namespace CYREZO.Tests
 			Assert.Equal(new string[] { "拍照手机", "诺基亚" }, Names(nodes));
 			Assert.Single(inf.queryKeyWords);
 			Assert.Equal("音乐", ((QueryKeyWords)inf.queryKeyWords[0]).word);
+			QueryTerm synonym = new QueryTerm(PublicModel.domain, "手机");
+			synonym.GetAllQueryTerms();
+			Assert.Single(synonym.GetAllQueryTerms().queryKeyWords);
+			QueryTerm again = new QueryTerm(PublicModel.domain, "三天 音乐 手机");
+			again.GetAllQueryTerms();
+			inf = again.GetAllQueryTerms();
+			Assert.Equal(3, again.QueryStaticInfo.DaysTour);
+			Assert.Equal("短途", ((QueryKnowNodes)inf.queryKnowNodes[0]).node.Name);
+			Assert.Equal(new string[] { "音乐", "手机" }, new string[] { ((QueryKeyWords)inf.queryKeyWords[0]).word, ((QueryKeyWords)inf.queryKeyWords[1]).word });
 		}
 
 		[Fact]

@@ -80,7 +80,7 @@ namespace CYREZO.Tests
 		[InlineData("手机 智能手机", new string[] { "智能手机" })]
 		[InlineData("智能手机 手机", new string[] { "智能手机" })]
 		[InlineData("诺基亚 6300", new string[] { "诺基亚6300" })]
-		[InlineData("蓝牙 诺基亚", new string[0])]
+		[InlineData("蓝牙 诺基亚", new string[] { "诺基亚3250", "诺基亚6300" })]
 		public void QueryTermsCombinesNodesByLogicAndContainment(string query, string[] names)
 		{
 			Assert.Equal(names, JobTests.Names(new QueryTerms(PublicModel.domain, query).ExpandedQueryStr()));
@@ -96,6 +96,10 @@ namespace CYREZO.Tests
 			Assert.Equal(2, term.QueryStaticInfo.MenCout);
 			Assert.Equal(5000, term.QueryStaticInfo.Price);
 			Assert.Equal("短途", ((QueryKnowNodes)inf.queryKnowNodes[0]).node.Name);
+			term = new QueryTerm(PublicModel.domain, "12天 12人 手机");
+			term.GetAllQueryTerms();
+			Assert.Equal(12, term.QueryStaticInfo.DaysTour);
+			Assert.Equal(12, term.QueryStaticInfo.MenCout);
 		}
 
 		[Theory]

@@ -34,25 +34,26 @@ namespace CYREZO.Query
 		public ArrayList GetRestriction()
 		{
 			ArrayList retAT = new ArrayList();
-			ArrayList PriceAttriRes = GetPriceAttriRes(ref queryStr);
+			string source = queryStr;
+			ArrayList PriceAttriRes = GetPriceAttriRes(ref source);
 			if (PriceAttriRes.Count > 0)
 			{
 				retAT.AddRange(PriceAttriRes);
 			}
 
-			ArrayList TypeAttriRes = GetTypeAttriRes(ref queryStr);
+			ArrayList TypeAttriRes = GetTypeAttriRes(ref source);
 			if (TypeAttriRes.Count > 0)
 			{
 				retAT.AddRange(TypeAttriRes);
 			}
 
-			ArrayList SupportTreeRes = GetSupportTreeRes(ref queryStr);
+			ArrayList SupportTreeRes = GetSupportTreeRes(ref source);
 			if (SupportTreeRes.Count > 0)
 			{
 				retAT.AddRange(SupportTreeRes);
 			}
 
-			ArrayList GeneralAttriRes = GetGeneralAttriRes(ref queryStr);
+			ArrayList GeneralAttriRes = GetGeneralAttriRes(ref source);
 			if (GeneralAttriRes != null && GeneralAttriRes.Count > 0)
 			{
 				retAT.AddRange(GeneralAttriRes);

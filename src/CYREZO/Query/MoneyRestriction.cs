@@ -66,7 +66,7 @@ namespace CYREZO.Query
             bool flag = false; 
             foreach (Connet.Attribute attri in kn.Attributes)
             {
-                if (!attri.AttrName.ToString().Trim().Equals("价格_1"))//名字不满足
+                if (attri.AttrName == null || !attri.AttrName.ToString().Trim().Equals("价格_1"))//名字不满足
                     continue;
                 if (attri.AttrValue == null)
                     return false;

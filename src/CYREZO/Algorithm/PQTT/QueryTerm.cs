@@ -62,10 +62,14 @@ namespace CYREZO.Query
 		private ArrayList privateGetAllQueryTerms()
 		{
 			ArrayList arrConpSerial = new ArrayList(); 
+			_CollecitonSynTerms.Clear();
 			if(_userQueryString=="")
 				return arrConpSerial;
+			string strQuery = _userQueryString;
 			GetStaticInfoFromQueryString();
-			if(!ParsingToParagraph(_userQueryString))
+			bool boolParsed = ParsingToParagraph(_userQueryString);
+			_userQueryString = strQuery;
+			if(!boolParsed)
 					return arrConpSerial;
 			ConnetTxtToConpSerial(arrConpSerial,_tmpTxt);
 			_CollectionQueryTermList = GetConpAssoTreeNode(arrConpSerial);
@@ -183,6 +187,9 @@ namespace CYREZO.Query
 						{
 							boolTag = true;
 							_CollectionQueryTermList.Insert(i,arrKnAndLevel);
+							foreach(SynConcept synconpCurr in _CollecitonSynTerms)
+								if(synconpCurr.index >= i)
+									synconpCurr.index++;
 							break;
 						}
 					}
@@ -206,6 +213,7 @@ namespace CYREZO.Query
 							j++;
 						}
 					}
+					i = j-1;
 				}
 			}
 		}
@@ -400,6 +408,8 @@ namespace CYREZO.Query
 						{
 							realArrCon.Add(arrKnAndLevel);
 						}
+						else
+							realArrCon.Add(conpList[i]);
 					}
 					else
 					{
@@ -498,22 +508,22 @@ namespace CYREZO.Query
 			if(mc.Count != 0)
 			{
 				string sTmp = _userQueryString.Substring(mc[0].Index,mc[0].Length);
-				_userQueryString = _userQueryString.Remove(mc[0].Index,mc[0].Length).Trim();
-				_userQueryString.Insert(mc[0].Index,",");
+				_userQueryString = _userQueryString.Remove(mc[0].Index,mc[0].Length);
+				_userQueryString = _userQueryString.Insert(mc[0].Index,",").Trim();
 				_staticInfo.TimeTour = Convert.ToDateTime(sTmp);
 			}
 			//当前是计算游多少天
-			regex = new Regex(@"[一二三四五六七八九十][日天]|[1-9][日天]");
+			regex = new Regex(@"[一二三四五六七八九十][日天]|[1-9]\d*[日天]");
 			mc = regex.Matches(_userQueryString);
 			if(mc.Count != 0)
 			{
 				string sTmp = _userQueryString.Substring(mc[0].Index,mc[0].Length);
 				_userQueryString = _userQueryString.Remove(mc[0].Index,mc[0].Length);
-				_userQueryString.Insert(mc[0].Index,",");
+				_userQueryString = _userQueryString.Insert(mc[0].Index,",");
 				int iTmp = 0;
 				if(Char.IsDigit(sTmp[0]))
 				{
-					iTmp = Convert.ToInt32(sTmp[0].ToString());
+					iTmp = Convert.ToInt32(sTmp.Substring(0,sTmp.Length-1));
 				}
 				else
 				{
@@ -553,17 +563,17 @@ namespace CYREZO.Query
 				}
 				_staticInfo.DaysTour = iTmp;
 			}
-			regex = new Regex(@"[一二三四五六七八九十]个?人|[1-9]个?人");
+			regex = new Regex(@"[一二三四五六七八九十]个?人|[1-9]\d*个?人");
 			mc = regex.Matches(_userQueryString);
 			if(mc.Count != 0)
 			{
 				string sTmp = _userQueryString.Substring(mc[0].Index,mc[0].Length);
 				_userQueryString = _userQueryString.Remove(mc[0].Index,mc[0].Length);
-				_userQueryString.Insert(mc[0].Index,",");
+				_userQueryString = _userQueryString.Insert(mc[0].Index,",");
 				int iTmp = 0;
 				if(Char.IsDigit(sTmp[0]))
 				{
-					iTmp = Convert.ToInt32(sTmp[0].ToString());
+					iTmp = Convert.ToInt32(sTmp.TrimEnd('人','个'));
 				}
 				else
 				{
@@ -609,7 +619,7 @@ namespace CYREZO.Query
 			{
 				string sTmp = _userQueryString.Substring(mc[0].Index,mc[0].Length);
 				_userQueryString = _userQueryString.Remove(mc[0].Index,mc[0].Length);
-				_userQueryString.Insert(mc[0].Index,",");
+				_userQueryString = _userQueryString.Insert(mc[0].Index,",");
 				int iTmp = 0;	
 				int count = 0;
 				bool boolUnit = false;

@@ -174,9 +174,11 @@ namespace CYREZO.Query
             ArrayList epNodesSourceList = new ArrayList();           //用来保存实体结点的结果列表
             
             if (endResultList.Count < 1) return new ArrayList();
-            if (((ExpandedList)endResultList[0]).ExpanedList.Count < 1) return new ArrayList();
+            int iFirst = 0;     //第一个有节点的项
+            while (iFirst < endResultList.Count - 1 && ((ExpandedList)endResultList[iFirst]).ExpanedList.Count < 1) iFirst++;
+            if (((ExpandedList)endResultList[iFirst]).ExpanedList.Count < 1) return new ArrayList();
             //获得链表中的第一元素
-            epNodesSourceList = (ArrayList)((ExpandedList)endResultList[0]).ExpanedList[0];
+            epNodesSourceList = (ArrayList)((ExpandedList)endResultList[iFirst]).ExpanedList[0];
 
             bool bFirst = true;
                         //逻辑处理，合并
