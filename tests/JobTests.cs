@@ -80,6 +80,14 @@ namespace CYREZO.Tests
 			search.Results("手机 音乐");
 			Assert.Contains("音乐", (string)search.GetTableAbstract(new string[] { "1" }).Rows[0]["fileAbstract"]);
 			Assert.Contains("音乐", (string)search.GetTableAbstract(found.Select("fileId='4'")).Rows[0]["fileAbstract"]);
+			Assert.Equal(new string[] { "1", "2", "3", "4" }, Ids(new Search().Results("音乐").Select()));
+			search.Results("手机 音乐", 0);
+			DataTable[] again = search.Results("手机 音乐", 0);
+			Assert.Equal(3, again[0].Rows.Count);
+			Assert.Equal(3, again[1].Rows.Count);
+			search.SetDir("c:\\productindex");
+			try { Assert.Empty(search.Results("手机 音乐").Rows); }
+			finally { search.SetDir("c:\\index"); }
 		}
 
 		[Fact]
@@ -91,6 +99,13 @@ namespace CYREZO.Tests
 			Assert.Equal(2, new ProductSearcher().Results("诺基亚 蓝牙", 0)[1].Rows.Count);
 			Assert.Equal(new string[] { "2" }, Ids(new ProductSearcher().Results("诺基亚 蓝牙", "厂商知识树_0102", 0)[1].Select(), "dataId"));
 			Assert.Equal(2, new ProductSearcher().Results("诺基亚 蓝牙", "厂商知识树", 0)[1].Rows.Count);
+			SampleFixture.Execute("update mobile set knowTreeName=NULL where dataId=2");
+			try { Assert.Equal(2, new ProductSearcher().Results("诺基亚 蓝牙").Rows.Count); }
+			finally { SampleFixture.Execute("update mobile set knowTreeName='厂商知识树' where dataId=2"); }
+			ProductSearcher other = new ProductSearcher();
+			other.SetDir("c:\\index");
+			try { Assert.Null(other.Results("诺基亚 蓝牙")); }
+			finally { other.SetDir("c:\\productindex"); }
 		}
 
 		[Fact]
@@ -107,6 +122,19 @@ namespace CYREZO.Tests
 			Assert.Single(new integrateSearcher().Results("诺基亚", "厂商知识树_0101", 0)[1].Rows);
 			Assert.Equal(3, new integrateSearcher().Results("诺基亚", "厂商知识树", 0)[1].Rows.Count);
 			Assert.Equal("", (string)searcher.GetTableAbstract(found.Select("fileType=3")).Rows[0]["fileAbstract"]);
+			Assert.Contains("诺基亚", (string)searcher.GetTableAbstract(new string[] { "1" }).Rows[0]["fileAbstract"]);
+			searcher.Results("诺基亚", 0);
+			DataTable[] again = searcher.Results("诺基亚", 0);
+			Assert.Equal(3, again[0].Rows.Count);
+			Assert.Equal(3, again[1].Rows.Count);
+			SampleFixture.Execute("update knowNode set serial='0109' where treeName='商品分类树' and serial='0101'");
+			CYREZO.Example.Program.Start("sample.db");
+			try { Assert.Single(new integrateSearcher().ResultsType(new string[] { "1" }).Rows); }
+			finally
+			{
+				SampleFixture.Execute("update knowNode set serial='0101' where treeName='商品分类树' and serial='0109'");
+				CYREZO.Example.Program.Start("sample.db");
+			}
 		}
 
 		[Fact]

@@ -77,6 +77,7 @@ namespace CYREZO.Searcher
         public void SetDir(string strDir)
         {
             dir=strDir;
+            search=new IndexSearcher(dir);
         }
         public DataTable Results(string strQuery)
         {
@@ -84,6 +85,7 @@ namespace CYREZO.Searcher
             if(search==null)
                 throw new ArgumentNullException("索引库没有打开");            
             results.Clear();
+            nodesTable.Clear();
             _strQuery="";
           
 
@@ -143,8 +145,10 @@ namespace CYREZO.Searcher
 
                 }
                 
-                query.Add(queryfileName,BooleanClause.Occur.MUST);
-                query.Add(queryKnowNode,BooleanClause.Occur.MUST);
+                if(queryKeyWords.Count>0)
+                    query.Add(queryfileName,BooleanClause.Occur.MUST);
+                if(queryKnowNodes.Count>0)
+                    query.Add(queryKnowNode,BooleanClause.Occur.MUST);
                
                 Hits hits1=search.Search(query);                
                 int length=hits1.Length();
@@ -166,7 +170,7 @@ namespace CYREZO.Searcher
                     string[] arrWords=_strQuery.Trim().Split(' '); 
                     for(int j=0;j<arrWords.Length;j++)
                     {
-                        if(arrWords[j].Trim()!=null)
+                        if(arrWords[j].Trim()!="")
                         {
                             str=str.Replace(arrWords[j],"<font color=#C60A00>"+arrWords[j]+"</font>");
                         }
@@ -182,12 +186,11 @@ namespace CYREZO.Searcher
                     dr["fileAbstract"]="";
 
                     //generated file node
-                    string nodeSer="";
+                    string nodeSer=doc.Get("nodeSer");
                     string treeName=doc.Get("treeName");
-                    if(nodeSer!=null)
+                    KnowNode kn=PublicModel.FindKnowNode(treeName,nodeSer);
+                    if(kn!=null)
                     {
-                        nodeSer=doc.Get("nodeSer");
-                        KnowNode kn=PublicModel.FindKnowNode(treeName,nodeSer);
                         dr["knowNode"]=kn;
                         nRow["knowNode"]=kn;
                         dr["treeName"]=kn.KnowTree.TreeName;
@@ -218,7 +221,7 @@ namespace CYREZO.Searcher
             }
             catch(Exception e)
             {
-                throw new ArgumentNullException("查询出错！");
+                throw new ArgumentNullException("查询出错！",e);
             }
         }
         
@@ -235,6 +238,7 @@ namespace CYREZO.Searcher
             else
             {
                 DataTable dtable=Results(strQuery);
+                filesTable.Clear();
                 DataRow[] rows=dtable.Select("treeName = '"+strfileNode+"'","fWeight DESC");	
                 int end=start+10>=rows.Length?rows.Length:start+10;
                 if(start<end)
@@ -268,6 +272,7 @@ namespace CYREZO.Searcher
                 throw new ArgumentNullException("索引库没有打开");
             
             results.Clear();
+            filesTable.Clear();
             _strQuery=strQuery;
             DataTable table=this.Results(strQuery);
             try
@@ -345,6 +350,7 @@ namespace CYREZO.Searcher
             {
                 DataRow r=abstractTable.NewRow();
                 DataRow rr=fileIdsRow[i];
+                r["fileId"]=rr["fileId"];
                 string strAbstract="";
                 strAbstract=GetAbstract(_strQuery,rr);
                 r["fileAbstract"]=strAbstract;
@@ -368,7 +374,7 @@ namespace CYREZO.Searcher
                     return "";
 
                 string fileExt = "";
-                int nIndex = fileUrl.IndexOf(".");
+                int nIndex = fileUrl.LastIndexOf(".");
                 if (nIndex > 0)
                 {
                     fileExt = fileUrl.Substring(nIndex);
@@ -438,24 +444,24 @@ namespace CYREZO.Searcher
                         j = content.IndexOf(strQueryArr[i],0);
                         if(j >= (end+maxLength))
                         {
-                            strAbstract += content.Substring(j-maxLength,2*maxLength);
+                            strAbstract += content.Substring(j-maxLength,Math.Min(2*maxLength,content.Length-j+maxLength));
                             end = j+maxLength;
                         }
                         else if(j >= end && j < (end+maxLength))
                         {
-                            strAbstract += content.Substring(j,2*maxLength);
+                            strAbstract += content.Substring(j,Math.Min(2*maxLength,content.Length-j));
                             end = j+2*maxLength;
                         }else if(j < end && j >= 0)
                         {
                             j = content.IndexOf(strQueryArr[i],end);
                             if(j >= (end+maxLength))
                             {
-                                strAbstract += content.Substring(j-maxLength,2*maxLength);
+                                strAbstract += content.Substring(j-maxLength,Math.Min(2*maxLength,content.Length-j+maxLength));
                                 end = j+maxLength;
                             }
                             else if(j > end && j < (end+maxLength))
                             {
-                                strAbstract += content.Substring(j,2*maxLength);
+                                strAbstract += content.Substring(j,Math.Min(2*maxLength,content.Length-j));
                                 end = j+2*maxLength;
                             }else
                                 found = false;
@@ -467,7 +473,7 @@ namespace CYREZO.Searcher
                             strAbstract += "…";
                             if(end >= content.Length)
                                 break;
-                            if(strQueryArr.Length == (i-1) && strAbstract.Length < 128)
+                            if(strQueryArr.Length == (i+1) && strAbstract.Length < 128)
                             {
                                 i = 0;
                                 k++;
@@ -485,7 +491,7 @@ namespace CYREZO.Searcher
                 
                 for(int m=0;m<strQueryArr.Length;m++)
                 {
-                    if((strQueryArr[m].Trim() != null))
+                    if((strQueryArr[m].Trim() != ""))
                     {
                         strAbstract=strAbstract.Replace(strQueryArr[m],"<font color=#C60A00>"+strQueryArr[m]+"</font>");
                     }

@@ -82,6 +82,7 @@ namespace CYREZO.Searcher
 		public void SetDir(string strDir)
 		{
 			dir=strDir;
+			search=new Lucene.Net.Search.IndexSearcher(dir);
 		}
 
 		/// <summary>
@@ -106,6 +107,7 @@ namespace CYREZO.Searcher
 				throw new ArgumentNullException("索引库没有打开");
 			}
 			results.Clear();
+			nodesTable.Clear();
 			_strQuery="";
 			listQuery.Clear();
 			try{
@@ -192,12 +194,11 @@ namespace CYREZO.Searcher
 						//添加摘要
 						dr["fileAbstract"] = "";
 						//关于文档节点唯一标示
-						string treeName="";
 						string knowTreeName=d.Get("knowTreeName");
-						if(treeName!=null)
+						string knowNodeSerial=d.Get("knowNodeSerial");
+						KnowNode tempKn=CYREZO.Utility.PublicModel.FindKnowNode(knowTreeName,knowNodeSerial);
+						if(tempKn!=null)
 						{
-							string knowNodeSerial=d.Get("knowNodeSerial");
-							KnowNode tempKn=CYREZO.Utility.PublicModel.FindKnowNode(knowTreeName,knowNodeSerial);
 							dr["knowNode"]=tempKn;
 							dr1["knowNode"]=tempKn;
 
@@ -225,9 +226,9 @@ namespace CYREZO.Searcher
 				}
 				return results;
 			}
-			catch(Exception)
+			catch(Exception e)
 			{
-				throw new ArgumentNullException("查询出错！");
+				throw new ArgumentNullException("查询出错！",e);
 			}
 
 		}
@@ -244,6 +245,7 @@ namespace CYREZO.Searcher
 				throw new ArgumentNullException("索引库没有打开");
 			}
 			results.Clear();
+			nodesTable.Clear();
 			try{
 				Lucene.Net.Search.BooleanQuery q0=new Lucene.Net.Search.BooleanQuery();
 
@@ -313,12 +315,11 @@ namespace CYREZO.Searcher
 						//添加摘要
 						dr["fileAbstract"] = "";
 						//关于文档节点唯一标示
-						string treeName="";
 						string knowTreeName=d.Get("knowTreeName");
-						if(treeName!=null)
+						string knowNodeSerial=d.Get("knowNodeSerial");
+						KnowNode tempKn=CYREZO.Utility.PublicModel.FindKnowNode(knowTreeName,knowNodeSerial);
+						if(tempKn!=null)
 						{
-							string knowNodeSerial=d.Get("knowNodeSerial");
-							KnowNode tempKn=CYREZO.Utility.PublicModel.FindKnowNode(knowTreeName,knowNodeSerial);
 							dr["knowNode"]=tempKn;
 							dr1["knowNode"]=tempKn;
 
@@ -346,9 +347,9 @@ namespace CYREZO.Searcher
 				}
 				return results;
 			}
-			catch(Exception)
+			catch(Exception e)
 			{
-				throw new ArgumentNullException("查询出错！");
+				throw new ArgumentNullException("查询出错！",e);
 			}
 		}
 
@@ -364,6 +365,7 @@ namespace CYREZO.Searcher
 				throw new ArgumentNullException("索引库没有打开");
 			}
 			results.Clear();
+			nodesTable.Clear();
 			try{
 				//构建搜索语句
 				Lucene.Net.Search.BooleanQuery q0=new Lucene.Net.Search.BooleanQuery();
@@ -436,12 +438,11 @@ namespace CYREZO.Searcher
 						dr["fileAbstract"] = "";
 
 						//关于文档节点唯一标示
-						string treeName="";
 						string knowTreeName=d.Get("knowTreeName");
-						if(treeName!=null)
+						string knowNodeSerial=d.Get("knowNodeSerial");
+						KnowNode tempKn=CYREZO.Utility.PublicModel.FindKnowNode(knowTreeName,knowNodeSerial);
+						if(tempKn!=null)
 						{
-							string knowNodeSerial=d.Get("knowNodeSerial");
-							KnowNode tempKn=CYREZO.Utility.PublicModel.FindKnowNode(knowTreeName,knowNodeSerial);
 							dr["knowNode"]=tempKn;
 							dr1["knowNode"]=tempKn;
 							dr["treeName"] = tempKn.KnowTree.TreeName;
@@ -468,9 +469,9 @@ namespace CYREZO.Searcher
 				}
 				return results;
 			}
-			catch(Exception)
+			catch(Exception e)
 			{
-				throw new ArgumentNullException("查询出错！");
+				throw new ArgumentNullException("查询出错！",e);
 			}	
 		}
 
@@ -496,6 +497,7 @@ namespace CYREZO.Searcher
 			{
 				//对选择的知识节点做全面排序，排序的实现在DataTable类中完成
 				DataTable results = Results(strQuery);
+				filesTable.Clear();
 				DataRow[] result = results.Select("treeName = '" + strfileNode.Replace("'", "''") + "'", "fWeight DESC");
 				int end = start + 10 >= result.Length ? result.Length : start + 10;
 				if(start < end)
@@ -535,6 +537,7 @@ namespace CYREZO.Searcher
 				throw new ArgumentNullException("索引库没有打开");
 			}
 			this.results.Clear();
+			filesTable.Clear();
 			_strQuery=strQuery;
 			DataTable results = Results(strQuery);
 			try{
@@ -608,7 +611,7 @@ namespace CYREZO.Searcher
 				System.Data.DataRow dr=dt.NewRow();
 				dr["fileId"]=fileIds[i].Trim();
 				
-				DataRow drr=results.Rows.Find(fileIds[i].Trim());
+				DataRow drr=results.Select("fileId='"+fileIds[i].Trim().Replace("'","''")+"'")[0];
 				string title=(string)drr["fileFrom"];		
 				string strAb=GetAbstract(_strQuery,drr);
 				dr["fileAbstract"]=strAb;
@@ -631,6 +634,7 @@ namespace CYREZO.Searcher
 			{
 				System.Data.DataRow dr=dt.NewRow();
 				DataRow drr=fileIdsRow[i];
+				dr["fileId"]=drr["fileId"];
 				string strAb=GetAbstract(_strQuery,drr);
 				dr["fileAbstract"]=strAb;
 				dt.Rows.Add(dr);
@@ -661,7 +665,7 @@ namespace CYREZO.Searcher
 					return "";
 				string ext="";
 				//给出文件后缀
-				int tempPos=path.IndexOf(".");
+				int tempPos=path.LastIndexOf(".");
 				if(tempPos>0)
 				{
 					ext=path.Substring(tempPos);
@@ -733,12 +737,12 @@ namespace CYREZO.Searcher
 						int tempPos=content.IndexOf(listQuery[i].ToString(),0);
 						if(tempPos >= (pos+win))
 						{
-							abstractStr+=content.Substring(tempPos-win,2*win);
+							abstractStr+=content.Substring(tempPos-win,Math.Min(2*win,content.Length-tempPos+win));
 							pos=tempPos+win;
 						}
 						else if((tempPos >= pos)&& (tempPos < (pos+win)))
 						{
-							abstractStr+=content.Substring(tempPos,2*win);
+							abstractStr+=content.Substring(tempPos,Math.Min(2*win,content.Length-tempPos));
 							pos=tempPos+2*win;
 						}
 						else if((tempPos < pos)&& (tempPos >= 0))
@@ -746,12 +750,12 @@ namespace CYREZO.Searcher
 							tempPos=content.IndexOf(listQuery[i].ToString(),pos);
 							if(tempPos >= (pos+win))
 							{
-								abstractStr+=content.Substring(tempPos-win,2*win);
+								abstractStr+=content.Substring(tempPos-win,Math.Min(2*win,content.Length-tempPos+win));
 								pos=tempPos+win;
 							}
 							else if((tempPos < (pos+win))&& (tempPos > pos) )
 							{
-								abstractStr+=content.Substring(tempPos,2*win);
+								abstractStr+=content.Substring(tempPos,Math.Min(2*win,content.Length-tempPos));
 								pos=tempPos+2*win;
 							}
 							else
@@ -764,7 +768,7 @@ namespace CYREZO.Searcher
 						abstractStr+="…";
 						if(pos >= content.Length)
 							break;
-						if((listQuery.Count==(i-1)) && (abstractStr.Length <128 ))
+						if((listQuery.Count==(i+1)) && (abstractStr.Length <128 ))
 						{
 							i=0;
 							//控制循环次数

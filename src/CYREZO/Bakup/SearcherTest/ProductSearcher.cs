@@ -36,6 +36,7 @@ namespace CYREZO.Searcher
         public void SetDir(string strDir)
         {
             dir = strDir;           
+            search = new IndexSearcher(dir);
         }
 
         private static string HtmlText(object value)
@@ -55,6 +56,7 @@ namespace CYREZO.Searcher
                 throw new ArgumentNullException("索引库没有打开");
             
             results.Clear();
+            nodesTable.Clear();
             //方便显示的集合
             _strQuery = "";
 
@@ -112,55 +114,54 @@ namespace CYREZO.Searcher
                 {
                     string strAbstract = "";
 
-                    if(oneMob["brand"]!=null)
+                    if(oneMob["brand"]!=DBNull.Value)
                      strAbstract = "品牌： " + HtmlText(oneMob["brand"]) + "; ";
-                    if(oneMob["code"]!=null)
+                    if(oneMob["code"]!=DBNull.Value)
                      strAbstract += "型号： " + HtmlText(oneMob["code"]) + "; ";
 
-                    if (oneMob["netType"] != null)
+                    if (oneMob["netType"] != DBNull.Value)
                         strAbstract += "网络类型： " + HtmlText(oneMob["netType"]) +  "; ";
 
-                    if (oneMob["wlzs"] != null)
+                    if (oneMob["wlzs"] != DBNull.Value)
                         strAbstract += "网络制式： " + HtmlText(oneMob["wlzs"]) +  "; ";
 
-                    if (oneMob["bodySize"] != null)
+                    if (oneMob["bodySize"] != DBNull.Value)
                         strAbstract += "体积： " + HtmlText(oneMob["bodySize"]) +  "; ";
 
-                    if (oneMob["weight"] != null)
+                    if (oneMob["weight"] != DBNull.Value)
                         strAbstract += "重量： " + HtmlText(oneMob["weight"]) +  "; ";
 
-                    if (oneMob["maxStandTime"] != null)
+                    if (oneMob["maxStandTime"] != DBNull.Value)
                         strAbstract += "待机时间： " + HtmlText(oneMob["maxStandTime"]) +  "; ";
 
-                    if (oneMob["maxTalkTime"] != null)
+                    if (oneMob["maxTalkTime"] != DBNull.Value)
                         strAbstract += "通话时间： " + HtmlText(oneMob["maxTalkTime"]) +  "; ";
 
-                    if(oneMob["bodyColor"] != null)
+                    if(oneMob["bodyColor"] != DBNull.Value)
                         strAbstract += "机身颜色： " + HtmlText(oneMob["bodyColor"]) + "; ";
 
-                    if(oneMob["ringType"] != null)
+                    if(oneMob["ringType"] != DBNull.Value)
                         strAbstract += "铃声类型： " + HtmlText(oneMob["ringType"]) + "; ";
 
-                    if (oneMob["memSize"] != null)
+                    if (oneMob["memSize"] != DBNull.Value)
                       strAbstract += "内存容量： " + HtmlText(oneMob["memSize"]) + "; ";
 
-                    if (oneMob["bIntelligent"] != null)
+                    if (oneMob["bIntelligent"] != DBNull.Value)
                      strAbstract += "智能手机： " + HtmlText(oneMob["bIntelligent"]) + "; ";
 
-                    if (oneMob["jiegou"] != null)
+                    if (oneMob["jiegou"] != DBNull.Value)
                      strAbstract += "结构： " + HtmlText(oneMob["jiegou"]) +"; ";
 
                    
 
                     DataRow nodeRow = nodesTable.NewRow();
-                    string knowNodeSerial = "";
-                    if (oneMob["knowTreeName"] == null)
+                    string knowNodeSerial = oneMob["knowNodeSerial"].ToString();
+                    if (oneMob["knowTreeName"] == DBNull.Value)
                         continue;
                     String treeName = oneMob["knowTreeName"].ToString();
-                    if (knowNodeSerial != null)
+                    KnowNode kNode = Utility.PublicModel.FindKnowNode(treeName, knowNodeSerial);
+                    if (kNode != null)
                     {
-                        knowNodeSerial = oneMob["knowNodeSerial"].ToString();
-                        KnowNode kNode = Utility.PublicModel.FindKnowNode(treeName, knowNodeSerial);
                         nodeRow["knowNode"] = kNode;
                         String knowId = kNode.KnowTree.TreeName + "_" + kNode.Serial;
                         nodeRow["knowNodeId"] = knowId;
@@ -179,9 +180,9 @@ namespace CYREZO.Searcher
                 }
                 return myDs.Tables["mobileInfos"];
             }
-            catch (Exception )
+            catch (Exception e)
             {
-                return null;
+                throw new ArgumentException("查询出错！", e);
             }
         }
         public DataTable[] Results(String strQuery, String strfileNode, int start)
