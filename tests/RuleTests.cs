@@ -134,6 +134,34 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
+		public void IndexersLeaveUnmarkedTheFilesTheySkip()
+		{
+			SampleFixture.Execute("insert into fileInfos (fileId, fileTitle, fileFrom, fileDate, fileUrl, fileContent, fileExt, fileType, fileIndexed) values (5, '未分类', 'web', '2006-09-01', 'http://localhost/new', '诺基亚手机', '', 1, '0')");
+			Action[] runs = { () => new IndexingFiles().IndexFiles("c:\\skip"), () => new IntegrateIndex().IndexFilesVideo("c:\\skip"), () => new CYREZO.IndexFiles.Index().Indexing("c:\\skip") };
+			string flags = "";
+			foreach (Action run in runs)
+			{
+				run();
+				flags += DataBase.GetTable("fileInfos", "fileId=5").Rows[0]["fileIndexed"];
+			}
+			SampleFixture.Execute("delete from fileInfos where fileId=5");
+			Assert.Equal("000", flags);
+		}
+
+		[Fact]
+		public void IndexersReleaseTheIndexWhenTheDatabaseFails()
+		{
+			Action[] runs = { () => new IndexingFiles().IndexFiles("c:\\failed"), () => new IntegrateIndex().IndexFilesVideo("c:\\failed"), () => new CYREZO.IndexFiles.Index().Indexing("c:\\failed"), () => new ProductIndex().IndexProductInfo("c:\\failed", false) };
+			foreach (Action run in runs)
+			{
+				Connet.Server.CurServer.Database.Close();
+				Assert.ThrowsAny<Exception>(run);
+				Connet.Server.CurServer.Database.Open();
+				run();
+			}
+		}
+
+		[Fact]
 		public void EmptyQueriesFindNothing()
 		{
 			Assert.Empty(new Search().Results("").Rows);

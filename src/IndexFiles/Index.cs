@@ -22,6 +22,7 @@ namespace CYREZO.IndexFiles
         {
             if (!System.IO.Directory.Exists(indexDir))
                 System.IO.Directory.CreateDirectory(indexDir);
+            SqlDataReader sprd = null, sprfile = null;
             try
             {
                 /*建立中文分析器*/
@@ -40,9 +41,10 @@ namespace CYREZO.IndexFiles
                 SqlCommand sqlCommand = new SqlCommand ();
 				sqlCommand.Connection = (SqlConnection) Connet.Server.CurServer.Database ;
                 
-                string strProduct = @"SELECT * FROM mobile WHERE (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null or knownodeserial !='0')";
+                string strProduct = @"SELECT * FROM mobile WHERE (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null and knownodeserial !='0')";
                 sqlCommand.CommandText = strProduct;
-                SqlDataReader sprd=sqlCommand.ExecuteReader ();
+                sprd=sqlCommand.ExecuteReader ();
+                System.Collections.ArrayList dataIds = new System.Collections.ArrayList(), fileIds = new System.Collections.ArrayList();
                 while  (sprd.Read ())
                 {
                     try
@@ -231,6 +233,7 @@ namespace CYREZO.IndexFiles
                             f_fileContent.SetBoost(0.8F);
                         }
                         writer.AddDocument(doc);
+                        dataIds.Add(sprd["dataId"]);
 
                     }
                     catch (Exception)
@@ -241,7 +244,7 @@ namespace CYREZO.IndexFiles
                 sprd.Close();
                 string strFItems = @"select * from fileInfos where fileIndexed='0'";
                 sqlCommand.CommandText = strFItems;
-                SqlDataReader sprfile=sqlCommand.ExecuteReader ();
+                sprfile=sqlCommand.ExecuteReader ();
                 while (sprfile.Read())
                 {
                     try
@@ -350,7 +353,7 @@ namespace CYREZO.IndexFiles
                             Field f_fileDate=new Field("fileDate",strModTime.ToString ()
                                 ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.YES);
                             doc.Add(f_fileDate);
-                            if (sprfile.IsDBNull (9) && sprfile.IsDBNull (10) && sprfile.IsDBNull(11))	continue;
+                            if (sprfile.IsDBNull (9) || sprfile.IsDBNull (10) || sprfile.IsDBNull(11))	continue;
 
 							string strKnowName=sprfile.GetString(9);
 							if ((strKnowName=="厂商知识树")||(strKnowName=="经销商知识树") ||(strKnowName=="商品分类树"))
@@ -372,6 +375,7 @@ namespace CYREZO.IndexFiles
 
 						
                             writer.AddDocument(doc);
+                            fileIds.Add(fileId);
                         }
                     }
                     catch (Exception)
@@ -383,22 +387,39 @@ namespace CYREZO.IndexFiles
                 writer.Optimize();
                 writer.Close();
 
-                /*通过修改数据库中相应记录集的索引标志来避免重复索引*/
-                string strIdxFile = "update fileInfos set fileIndexed='1' where fileIndexed='0'";
+                /*通过修改数据库中已加入索引的记录的索引标志来避免重复索引*/
+                string strIdxFile = "update fileInfos set fileIndexed='1' where fileId=@id";
                 sqlCommand.CommandText = strIdxFile;
                 sqlCommand.Connection=(SqlConnection) Connet.Server.CurServer.Database;
-                sqlCommand.ExecuteNonQuery();
+                foreach (object id in fileIds)
+                {
+                    sqlCommand.Parameters.Clear();
+                    sqlCommand.Parameters.AddWithValue("@id", id);
+                    sqlCommand.ExecuteNonQuery();
+                }
 
-                /*通过修改数据库中相应记录集的索引标志来避免重复索引*/
-                string strIdxProduct="update mobile set isIndex='1' where (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null or knownodeserial !='0')";
+                /*通过修改数据库中已加入索引的记录的索引标志来避免重复索引*/
+                string strIdxProduct="update mobile set isIndex='1' where dataId=@id";
                 sqlCommand.CommandText = strIdxProduct;
                 sqlCommand.Connection=(SqlConnection) Connet.Server.CurServer.Database;
-                sqlCommand.ExecuteNonQuery();
+                foreach (object id in dataIds)
+                {
+                    sqlCommand.Parameters.Clear();
+                    sqlCommand.Parameters.AddWithValue("@id", id);
+                    sqlCommand.ExecuteNonQuery();
+                }
 		
             }
             catch(Exception ex)
             {
-                throw (new ArgumentNullException(ex.ToString()));
+                throw (new ArgumentNullException(ex.Message, ex));
+            }
+            finally
+            {
+                /*出错时也关闭读取器和索引器，释放数据库连接和索引的写锁*/
+                if (sprd != null) sprd.Close();
+                if (sprfile != null) sprfile.Close();
+                if (writer != null) writer.Close();
             }
         }
 	}

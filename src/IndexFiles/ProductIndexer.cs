@@ -44,6 +44,7 @@ namespace CYREZO.IndexFiles
         {
             if (!System.IO.Directory.Exists (indexDir))
                 System.IO.Directory.CreateDirectory(indexDir);
+            SqlDataReader sprd = null;
             try
             {
                 /*建立中文分析器*/
@@ -66,8 +67,9 @@ namespace CYREZO.IndexFiles
                 sqlCommand.CommandText = strSql;
                 sqlCommand.Connection=(SqlConnection) Connet.Server.CurServer.Database;
                 
-                SqlDataReader sprd=sqlCommand.ExecuteReader ();
+                sprd=sqlCommand.ExecuteReader ();
                 ArrayList arrFields= new ArrayList();
+                ArrayList dataIds = new ArrayList();
                 while (sprd.Read ())
                 {
                     try
@@ -104,13 +106,14 @@ namespace CYREZO.IndexFiles
                             j++;
                         }
                         writer.AddDocument (doc);
+                        dataIds.Add(sprd["dataId"]);
                         doc=null;
                         arrFields.Clear();
 
                     }
                     catch (Exception ex)
                     {
-                        throw (new ArgumentNullException(ex.ToString()));
+                        throw (new ArgumentNullException(ex.Message, ex));
                     }
                 }
                 sprd.Close();
@@ -118,14 +121,25 @@ namespace CYREZO.IndexFiles
                 writer.Optimize();
                 writer.Close();
 
-                string strUpdate= "update mobile set isIndex='1' where (isIndex='0' or isIndex is null) and knowTreeName is not null";
+                string strUpdate= "update mobile set isIndex='1' where dataId=@dataId";
                 sqlCommand.CommandText =strUpdate;
                 sqlCommand.Connection=(SqlConnection) Connet.Server.CurServer.Database;
-                sqlCommand.ExecuteNonQuery ();
+                foreach (object dataId in dataIds)
+                {
+                    sqlCommand.Parameters.Clear();
+                    sqlCommand.Parameters.AddWithValue("@dataId", dataId);
+                    sqlCommand.ExecuteNonQuery ();
+                }
             }
             catch (Exception ex)
             {
-                throw (new ArgumentNullException(ex.ToString()));
+                throw (new ArgumentNullException(ex.Message, ex));
+            }
+            finally
+            {
+                /*出错时也关闭读取器和索引器，释放数据库连接和索引的写锁*/
+                if (sprd != null) sprd.Close();
+                if (writer != null) writer.Close();
             }
         }
         /// <summary>

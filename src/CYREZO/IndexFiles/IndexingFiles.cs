@@ -33,6 +33,7 @@ namespace CYREZO.IndexFiles
             if (!Directory.Exists(indexDir))
                 Directory.CreateDirectory(indexDir);
 
+            SqlDataReader read = null;
             try
             {
                 //创建自己的分析器
@@ -53,7 +54,8 @@ namespace CYREZO.IndexFiles
                 SQLCOM.CommandText = SQLSelect;
                 SQLCOM.Connection = (SqlConnection)Server.CurServer.Database;
 
-                SqlDataReader read = SQLCOM.ExecuteReader();
+                read = SQLCOM.ExecuteReader();
+                System.Collections.ArrayList indexedIds = new System.Collections.ArrayList();
 
                 while (read.Read())
                 {
@@ -157,6 +159,7 @@ namespace CYREZO.IndexFiles
                         doc.Add(field12);
                             
                         writer.AddDocument(doc);
+                        indexedIds.Add(k);
                     }
                     catch (Exception e1)
                     {
@@ -169,15 +172,26 @@ namespace CYREZO.IndexFiles
                 writer.Optimize();
                 writer.Close();
 
-                //修改FileInfo,将文件的IndexFile属性设为TRUE
-                string tmp2 = "update fileInfos set fileIndexed='1' where fileIndexed='0'";
+                //修改FileInfo,将已加入索引的文件的IndexFile属性设为TRUE
+                string tmp2 = "update fileInfos set fileIndexed='1' where fileId=@fileId";
                 SQLCOM.CommandText = tmp2;
                 SQLCOM.Connection = (SqlConnection)Server.CurServer.Database;
-                SQLCOM.ExecuteNonQuery();
+                foreach (int fileId in indexedIds)
+                {
+                    SQLCOM.Parameters.Clear();
+                    SQLCOM.Parameters.AddWithValue("@fileId", fileId);
+                    SQLCOM.ExecuteNonQuery();
+                }
             }
             catch (Exception e)
             {
-                throw new ArgumentNullException(e.ToString());
+                throw new ArgumentNullException(e.Message, e);
+            }
+            finally
+            {
+                //出错时也关闭读取器和索引器，释放数据库连接和索引的写锁
+                if (read != null) read.Close();
+                if (writer != null) writer.Close();
             }
         }
         public void IndexFiles(FileInfo fi)

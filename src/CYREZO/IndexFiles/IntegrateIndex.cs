@@ -25,6 +25,7 @@ namespace CYREZO.IndexFiles
             //创建索引文件夹
             if (!Directory.Exists(indexDir)) 
                 Directory.CreateDirectory(indexDir);
+            SqlDataReader myreader = null, myReader = null;
             try
             {//构造索引器
                 CnSegAnalyzer analyzer = new CnSegAnalyzer();
@@ -42,7 +43,8 @@ namespace CYREZO.IndexFiles
                 SqlCommand myCommand = new SqlCommand();
                 myCommand.Connection = (SqlConnection)Server.CurServer.Database;
                 myCommand.CommandText = sqlstring;
-                SqlDataReader myreader = myCommand.ExecuteReader();
+                myreader = myCommand.ExecuteReader();
+                ArrayList fileIds = new ArrayList(), dataIds = new ArrayList();
                 while (myreader.Read())
                 {
                     try
@@ -118,7 +120,7 @@ namespace CYREZO.IndexFiles
                         Field fileDateField = new Field("fileDate", fileDate.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.YES);
                         doc.Add(fileDateField);
 
-                        if (myreader.IsDBNull(9) && myreader.IsDBNull(10) && myreader.IsDBNull(11))
+                        if (myreader.IsDBNull(9) || myreader.IsDBNull(10) || myreader.IsDBNull(11))
                             continue;
                         Field treeNameField = new Field("treeName", myreader.GetString(9), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(treeNameField);
@@ -128,6 +130,7 @@ namespace CYREZO.IndexFiles
                         doc.Add(fWeightField);
                         //将文档添加到索引
                         writer.AddDocument(doc);
+                        fileIds.Add(fileId);
                     }
                     catch (Exception e)
                     {
@@ -135,9 +138,9 @@ namespace CYREZO.IndexFiles
                 }
                 myreader.Close();
 
-                string sqlString = "SELECT * FROM mobile WHERE (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null or knownodeserial !='0')";
+                string sqlString = "SELECT * FROM mobile WHERE (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null and knownodeserial !='0')";
                 myCommand.CommandText = sqlString;
-                SqlDataReader myReader = myCommand.ExecuteReader();
+                myReader = myCommand.ExecuteReader();
                 while (myReader.Read())
                 {
                     try
@@ -168,6 +171,7 @@ namespace CYREZO.IndexFiles
                         doc.Add(fileTypeField);
                         //将文档添加到索引
                         writer.AddDocument(doc);
+                        dataIds.Add(myReader["dataId"]);
                     }
                     catch (Exception e) 
                     {
@@ -178,19 +182,36 @@ namespace CYREZO.IndexFiles
                 writer.SetUseCompoundFile(true);
                 writer.Optimize();
                 writer.Close();
-                //更新数据库中的状态
-                string updateSql = "update fileInfos set fileIndexed='1' where fileIndexed='0'";
+                //更新数据库中已加入索引的记录的状态
+                string updateSql = "update fileInfos set fileIndexed='1' where fileId=@id";
                 myCommand.CommandText = updateSql;
                 myCommand.Connection = (SqlConnection)Server.CurServer.Database;
-                myCommand.ExecuteNonQuery();
-                string updateSql1 = "update mobile set isIndex='1' where (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null or knownodeserial !='0')";
+                foreach (object id in fileIds)
+                {
+                    myCommand.Parameters.Clear();
+                    myCommand.Parameters.AddWithValue("@id", id);
+                    myCommand.ExecuteNonQuery();
+                }
+                string updateSql1 = "update mobile set isIndex='1' where dataId=@id";
                 myCommand.CommandText = updateSql1;
                 myCommand.Connection = (SqlConnection)Server.CurServer.Database;
-                myCommand.ExecuteNonQuery();
+                foreach (object id in dataIds)
+                {
+                    myCommand.Parameters.Clear();
+                    myCommand.Parameters.AddWithValue("@id", id);
+                    myCommand.ExecuteNonQuery();
+                }
             }
             catch (Exception e)
             {
-                throw new ArgumentNullException(e.ToString());
+                throw new ArgumentNullException(e.Message, e);
+            }
+            finally
+            {
+                //出错时也关闭读取器和索引器，释放数据库连接和索引的写锁
+                if (myreader != null) myreader.Close();
+                if (myReader != null) myReader.Close();
+                if (writer != null) writer.Close();
             }
         }
     }
