@@ -55,7 +55,7 @@ namespace CYREZO.KnowNodeIndex
                 if(nodesTable.Contains(cateToken.Node))
                 {
                     FileKnowNode temp=(FileKnowNode)nodesTable[cateToken.Node];
-                    temp.SetNext(new FileKnowNode(fileId,cateToken));
+                    temp.SetNext(new FileKnowNode(fileId,cateToken,temp.Next()));
                 }
                 else
                 {

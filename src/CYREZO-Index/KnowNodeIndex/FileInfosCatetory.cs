@@ -18,12 +18,13 @@ namespace CYREZO.KnowNodeIndex
 		/// <summary>
 		/// 更新分类知识树
 		/// </summary>
-		/// <returns></returns>
+		/// <returns>有文件分类或保存出错时返回false</returns>
 		public bool UpdateCat()
 		{
 			DataTable dt=CYREZO.Utility.DataBase.GetTable("fileInfos","fileIndexed='0'");
 			SqlCommand cmd=new SqlCommand();
 			int i=0;
+			bool allCat=true;
 			try
 			{
 				while(i<dt.Rows.Count)
@@ -89,7 +90,7 @@ namespace CYREZO.KnowNodeIndex
 					}
 					catch(Exception e)
 					{
-						
+						allCat=false;
 					}
 					i++;
 				}
@@ -98,7 +99,7 @@ namespace CYREZO.KnowNodeIndex
 			{
 				throw new ArgumentException( "分类出错！"+dt.Rows[i]["fileId"].ToString());
 			}
-			return true;
+			return allCat;
 		}
 	}
 }
