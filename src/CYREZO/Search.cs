@@ -227,12 +227,12 @@ namespace CYREZO.Searcher
         
         public DataTable[] Results(string strQuery,string strfileNode,int start)
         {
-            int nn=strfileNode.IndexOf("_");
-            if(nn>=0)
+            int pos=strfileNode.IndexOf("_");
+            if(pos>=0)
             {
-                string tn=strfileNode.Substring(0,nn);
-                string serial=strfileNode.Substring(nn+1);
-                KnowNode kn=PublicModel.FindKnowNode(tn,serial);
+                string treeName=strfileNode.Substring(0,pos);
+                string serial=strfileNode.Substring(pos+1);
+                KnowNode kn=PublicModel.FindKnowNode(treeName,serial);
                 return Results(strQuery,kn,start);
             }
             else

@@ -51,18 +51,18 @@ namespace CYREZO.IndexFiles
                     {
                         Document doc=new Document();
                         string dataId = sprd["dataId"].ToString().Trim();
-                        Field f_xh=new Field ("dataId",dataId.ToString ()
+                        Field f_dataId=new Field ("dataId",dataId.ToString ()
 							,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
-                        doc.Add(f_xh);
+                        doc.Add(f_dataId);
                         string code = sprd["code"].ToString().Trim();
                         Field f_code = new Field("code", code.ToString()
                             , Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(f_code);
 
 						string brand = sprd["brand"].ToString().Trim();
-						Field f_f_brand=new Field("brand",brand.ToString()
+						Field f_brand=new Field("brand",brand.ToString()
                             ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
-                        doc.Add(f_f_brand);
+                        doc.Add(f_brand);
 
                         string knowTreeName = sprd["knowTreeName"].ToString().Trim();
                         Field f_knowTreeName=new Field("knowTreeName",knowTreeName.ToString()
@@ -250,15 +250,15 @@ namespace CYREZO.IndexFiles
                     try
                     {
                         int fileId = sprfile.GetInt32(0);
-                        string fileUrl = sprfile.GetString(1).ToString();
-                        DateTime strModTime = sprfile.GetDateTime(3);
-                        string fileMime = sprfile.GetString(2).ToString();
-                        string fileURLContent = sprfile.GetString(4);
+                        string fileTitle = sprfile.GetString(1).ToString();
+                        DateTime fileDate = sprfile.GetDateTime(3);
+                        string fileFrom = sprfile.GetString(2).ToString();
+                        string fileUrl = sprfile.GetString(4);
                         int fileType = sprfile.GetInt32(7);
 
                         if (!sprfile.IsDBNull(6))
                         {
-                            string fileTitle = sprfile.GetString(6).Trim();
+                            string fileExt = sprfile.GetString(6).Trim();
 
                             //建立一个新的document对象
                             Document doc=new Document();
@@ -267,16 +267,16 @@ namespace CYREZO.IndexFiles
                             doc.Add (f_FileId);		
 
                             //文件路径
-                            Field f_FileUrl=new Field("fileUrl",fileURLContent
+                            Field f_FileUrl=new Field("fileUrl",fileUrl
                                 ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                             doc.Add (f_FileUrl);
 
                             //文件来源
-                            Field f_FileFrom=new Field("fileFrom",fileMime
+                            Field f_FileFrom=new Field("fileFrom",fileFrom
                                 ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                             doc.Add (f_FileFrom);
                             //文档标题
-                            Field f_FileTitle=new Field("fileTitle",fileUrl
+                            Field f_FileTitle=new Field("fileTitle",fileTitle
                                 ,Field.Store.YES,Field.Index.TOKENIZED, Field.TermVector.NO);
                             doc.Add (f_FileTitle);
 
@@ -287,19 +287,19 @@ namespace CYREZO.IndexFiles
                             /*文档类型 ： 网页，固定文档（特指office家族产品），产品信息url*/
                             if (fileType == 0)
                             {
-                                if (File.Exists(fileMime))
+                                if (File.Exists(fileFrom))
                                 {
                                     /*文件内容*/
-                                    if (fileTitle.Trim() == ".txt")
+                                    if (fileExt.Trim() == ".txt")
                                     {
                                         /*只转换文件内容*/
-                                        fileContent = CYREZO.Parsing.Parser.Parse(fileMime);
+                                        fileContent = CYREZO.Parsing.Parser.Parse(fileFrom);
                                     }
                                     else
                                     {
                                         /*文件内容*/
                                         /*对文件进行读取，并建立转入编码方式*/
-                                        StreamReader sr = new StreamReader(fileMime, System.Text.Encoding.Default);
+                                        StreamReader sr = new StreamReader(fileFrom, System.Text.Encoding.Default);
                                         fileContent = sr.ReadToEnd();
                                         sr.Close();
                                         /*获取当前文本的编码方式*/
@@ -308,7 +308,7 @@ namespace CYREZO.IndexFiles
                                         if (!encoding.Equals(System.Text.Encoding.Default))
                                         {
                                             /*如果不是默认编码则用获取的编码方式重新读取文件*/
-                                            sr = new StreamReader(fileMime, encoding);
+                                            sr = new StreamReader(fileFrom, encoding);
                                             fileContent = sr.ReadToEnd();
                                             sr.Close();
                                         }
@@ -346,11 +346,11 @@ namespace CYREZO.IndexFiles
                             #endregion
 
                             /*文件类型，指进行文档类型识别：office家族｜（其他文件类型）*/
-                            Field f_fileURlType=new Field("fileType",sprfile.GetInt32 (7).ToString()
+                            Field f_fileType=new Field("fileType",sprfile.GetInt32 (7).ToString()
                                 ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
-                            doc.Add(f_fileURlType);
+                            doc.Add(f_fileType);
                             /*文件内容的修改时间*/
-                            Field f_fileDate=new Field("fileDate",strModTime.ToString ()
+                            Field f_fileDate=new Field("fileDate",fileDate.ToString ()
                                 ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.YES);
                             doc.Add(f_fileDate);
                             if (sprfile.IsDBNull (9) || sprfile.IsDBNull (10) || sprfile.IsDBNull(11))	continue;

@@ -66,33 +66,33 @@ namespace CYREZO.Query
 		private ArrayList GetPriceAttriRes(ref string source)
 		{
 			ArrayList AttriRes = new ArrayList();
-			double MinVlue;
-			double MaxVlue;	
+			double MinValue;
+			double MaxValue;	
 			//正则表达式匹配
 			string pattern = @"(大约)?\d+((元)?(到|至))\d+(元?(之间)?(的)?)";
 			Regex r = new Regex(pattern);
 			MatchCollection mc = r.Matches(source);
-			foreach (Match newMath in mc)
+			foreach (Match newMatch in mc)
 			{
-				if (newMath.ToString() == "")
+				if (newMatch.ToString() == "")
 				{
 					continue;
 				}
 				string numpattern = @"\d+";
 				Regex numpat = new Regex(numpattern);
 				MatchCollection mc1;
-				mc1 = numpat.Matches(newMath.ToString());
-				MinVlue =System.Convert.ToDouble(mc1[0].ToString()) ;
-				MaxVlue = System.Convert.ToDouble(mc1[1].ToString());
-				if (MinVlue > MaxVlue)
+				mc1 = numpat.Matches(newMatch.ToString());
+				MinValue =System.Convert.ToDouble(mc1[0].ToString()) ;
+				MaxValue = System.Convert.ToDouble(mc1[1].ToString());
+				if (MinValue > MaxValue)
 				{
 					double temp;
-					temp = MaxVlue;
-					MaxVlue = MinVlue;
-					MinVlue = temp;
+					temp = MaxValue;
+					MaxValue = MinValue;
+					MinValue = temp;
 				}
 
-				MoneyRestriction mr = new MoneyRestriction(MinVlue, MaxVlue, "之间", "&&");
+				MoneyRestriction mr = new MoneyRestriction(MinValue, MaxValue, "之间", "&&");
 				AttriRes.Add(mr);
 			}
 
@@ -102,18 +102,18 @@ namespace CYREZO.Query
 			pattern = @"(大约)?\d+(元左右|元上下|元)";
 			Regex r1 = new Regex(pattern);
 			mc = r1.Matches(source);
-			foreach (Match newMath in mc)
+			foreach (Match newMatch in mc)
 			{
-				if (newMath.ToString() == "")
+				if (newMatch.ToString() == "")
 				{
 					continue;
 				}
 				string numpattern = @"\d+";
 				Regex numpat = new Regex(numpattern);
-				Match newMath1;
-				newMath1 = numpat.Match(newMath.ToString());
+				Match newMatch1;
+				newMatch1 = numpat.Match(newMatch.ToString());
 				double val;
-				val = System.Convert.ToDouble(newMath1.ToString());
+				val = System.Convert.ToDouble(newMatch1.ToString());
 				MoneyRestriction mr = new MoneyRestriction(val, val, "大约", "&&");
 				AttriRes.Add(mr);
 			}
@@ -160,9 +160,9 @@ namespace CYREZO.Query
 			}
 			Regex regex = new Regex(sb.ToString().Substring(0, sb.ToString().Length - 1));
 			MatchCollection mc = regex.Matches(source);
-			foreach (Match newmath in mc)
+			foreach (Match newMatch in mc)
 			{
-				TypeRestriction tr = new TypeRestriction(newmath.ToString());
+				TypeRestriction tr = new TypeRestriction(newMatch.ToString());
 				AttriRes.Add(tr);
 			}
 
@@ -179,13 +179,13 @@ namespace CYREZO.Query
 			{
 				Regex r = new Regex(ste.Express.Substring(0, ste.Express.Length - 1));
 				MatchCollection mc = r.Matches(source);
-				foreach (Match newMath in mc)
+				foreach (Match newMatch in mc)
 				{
-					if (newMath.ToString() == "")
+					if (newMatch.ToString() == "")
 					{
 						continue;
 					}
-					string words = ste.AttNameAndNodes[newMath.ToString()].ToString();
+					string words = ste.AttNameAndNodes[newMatch.ToString()].ToString();
 					string[] s = words.Split('@');
 					Connet.KnowNode kn = PublicModel.domain.FindKnowTree(s[1]).GetKnowNode(s[0]);
 					SupportTreeRestriction str = new SupportTreeRestriction(kn);

@@ -61,16 +61,16 @@ namespace CYREZO.IndexFiles
                 {
                     try
                     {
-                        int k = read.GetInt32(0);
+                        int fileId = read.GetInt32(0);
                         string fileTitle = read.GetString(1).ToString();
                         DateTime fileTime = read.GetDateTime(3);
                         string fileFrom = read.GetString(2).ToString();
                         string fileUrl = read.GetString(4);
-                        int ft = read.GetInt32(7);
+                        int fileType = read.GetInt32(7);
                         if (read.IsDBNull(6)) continue;
                         string fileExt = read.GetString(6).Trim();
                         Document doc = new Document();
-                        Field field1 = new Field("fileId", k.ToString(),
+                        Field field1 = new Field("fileId", fileId.ToString(),
                             Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(field1);
 
@@ -88,7 +88,7 @@ namespace CYREZO.IndexFiles
 
                         /////解析文本
                         String fileContent = "";
-                        if (ft == 0) //本机文件
+                        if (fileType == 0) //本机文件
                         {
                             if (!File.Exists(fileFrom)) continue;
                             if (fileExt.Trim() == ".txt")
@@ -112,7 +112,7 @@ namespace CYREZO.IndexFiles
                             Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.YES);
                             doc.Add(field5);
                         }
-                        else if (ft == 1 || ft ==2)  //Web:联机搜索结果,本机搜索结果
+                        else if (fileType == 1 || fileType ==2)  //Web:联机搜索结果,本机搜索结果
                         {
                             if (read.IsDBNull(5)) continue;
                             fileContent = read.GetString(5);
@@ -138,10 +138,10 @@ namespace CYREZO.IndexFiles
                             doc.Add(field7);
                         }
 
-                        Field field8_1 = new Field("fileType",
+                        Field field8 = new Field("fileType",
                             read.GetInt32(7).ToString(),
                          Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
-                        doc.Add(field8_1);
+                        doc.Add(field8);
                         Field field9 = new Field("fileDate", fileTime.ToString(),
                                                     Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.YES);
                         doc.Add(field9);
@@ -159,7 +159,7 @@ namespace CYREZO.IndexFiles
                         doc.Add(field12);
                             
                         writer.AddDocument(doc);
-                        indexedIds.Add(k);
+                        indexedIds.Add(fileId);
                     }
                     catch (Exception e1)
                     {
@@ -173,8 +173,8 @@ namespace CYREZO.IndexFiles
                 writer.Close();
 
                 //修改FileInfo,将已加入索引的文件的IndexFile属性设为TRUE
-                string tmp2 = "update fileInfos set fileIndexed='1' where fileId=@fileId";
-                SQLCOM.CommandText = tmp2;
+                string updateSql = "update fileInfos set fileIndexed='1' where fileId=@fileId";
+                SQLCOM.CommandText = updateSql;
                 SQLCOM.Connection = (SqlConnection)Server.CurServer.Database;
                 foreach (int fileId in indexedIds)
                 {

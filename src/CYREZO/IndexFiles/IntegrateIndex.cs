@@ -25,7 +25,7 @@ namespace CYREZO.IndexFiles
             //创建索引文件夹
             if (!Directory.Exists(indexDir)) 
                 Directory.CreateDirectory(indexDir);
-            SqlDataReader myreader = null, myReader = null;
+            SqlDataReader fileReader = null, productReader = null;
             try
             {//构造索引器
                 CnSegAnalyzer analyzer = new CnSegAnalyzer();
@@ -43,21 +43,21 @@ namespace CYREZO.IndexFiles
                 SqlCommand myCommand = new SqlCommand();
                 myCommand.Connection = (SqlConnection)Server.CurServer.Database;
                 myCommand.CommandText = sqlstring;
-                myreader = myCommand.ExecuteReader();
+                fileReader = myCommand.ExecuteReader();
                 ArrayList fileIds = new ArrayList(), dataIds = new ArrayList();
-                while (myreader.Read())
+                while (fileReader.Read())
                 {
                     try
                     {
-                        int fileId = myreader.GetInt32(0);
-                        string fileTitle = myreader.GetString(1).ToString();
-                        DateTime fileDate = myreader.GetDateTime(3);
-                        string fileFrom = myreader.GetString(2).ToString();
-                        String fileUrl = myreader.GetString(4);
-                        int fileType = myreader.GetInt32(7);
-                        if (myreader.IsDBNull(6))
+                        int fileId = fileReader.GetInt32(0);
+                        string fileTitle = fileReader.GetString(1).ToString();
+                        DateTime fileDate = fileReader.GetDateTime(3);
+                        string fileFrom = fileReader.GetString(2).ToString();
+                        String fileUrl = fileReader.GetString(4);
+                        int fileType = fileReader.GetInt32(7);
+                        if (fileReader.IsDBNull(6))
                             continue; ;
-                        string extendName = myreader.GetString(6).Trim();
+                        string fileExt = fileReader.GetString(6).Trim();
                         //添加索引域
                         Document doc = new Document();
                         Field fileIdField = new Field("fileId", fileId.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
@@ -68,44 +68,44 @@ namespace CYREZO.IndexFiles
                         doc.Add(fileFromField);
                         Field fileTitleField = new Field("fileTitle", fileTitle, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.NO);
                         doc.Add(fileTitleField);
-                        string strMiddle = "";
+                        string fileContent = "";
                         if (fileType == 0)
                         {
                             if (!File.Exists(fileFrom))
                                 continue;
-                            if (extendName.Trim() == ".txt")
+                            if (fileExt.Trim() == ".txt")
                             {
-                                strMiddle = Parser.Parse(fileFrom);
+                                fileContent = Parser.Parse(fileFrom);
                             }
                             else
                             {
                                 StreamReader sr = new StreamReader(fileFrom, Encoding.Default);
-                                strMiddle = sr.ReadToEnd();
+                                fileContent = sr.ReadToEnd();
                                 sr.Close();
-                                Encoding htmlEncoding = Parser.GetHtmlEncoding(strMiddle);
+                                Encoding htmlEncoding = Parser.GetHtmlEncoding(fileContent);
                                 if (!htmlEncoding.Equals(Encoding.Default))
                                 {
                                     sr = new StreamReader(fileFrom, htmlEncoding);
-                                    strMiddle = sr.ReadToEnd();
+                                    fileContent = sr.ReadToEnd();
                                     sr.Close();
                                 }
                             }
-                            Field fileContentField = new Field("fileContent", strMiddle, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.YES);
+                            Field fileContentField = new Field("fileContent", fileContent, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.YES);
                             doc.Add(fileContentField);
                         }
                         else if (fileType == 1 || fileType == 2)
                         {
-                            if (myreader.IsDBNull(5))
+                            if (fileReader.IsDBNull(5))
                                 continue;
-                            strMiddle = myreader.GetString(5);
-                            Field fileContentField = new Field("fileContent", strMiddle, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.YES);
+                            fileContent = fileReader.GetString(5);
+                            Field fileContentField = new Field("fileContent", fileContent, Field.Store.YES, Field.Index.TOKENIZED, Field.TermVector.YES);
                             doc.Add(fileContentField);
                         }
                         else
                         {
                             continue;
                         }
-                        Categorization categorization = new Categorization(Server.CurServer.CurDomain, new StringReader(strMiddle));
+                        Categorization categorization = new Categorization(Server.CurServer.CurDomain, new StringReader(fileContent));
                         ArrayList arrOut = categorization.Results();
                         for (int i = 0; i < arrOut.Count; i++)
                         {
@@ -114,19 +114,19 @@ namespace CYREZO.IndexFiles
                             doc.Add(fileCategoryField);
                             doc.Add(fileCateScoreField);
                         }
-                        Field fileTypeField = new Field("fileType", myreader.GetInt32(7).ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field fileTypeField = new Field("fileType", fileReader.GetInt32(7).ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(fileTypeField);
 
                         Field fileDateField = new Field("fileDate", fileDate.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.YES);
                         doc.Add(fileDateField);
 
-                        if (myreader.IsDBNull(9) || myreader.IsDBNull(10) || myreader.IsDBNull(11))
+                        if (fileReader.IsDBNull(9) || fileReader.IsDBNull(10) || fileReader.IsDBNull(11))
                             continue;
-                        Field treeNameField = new Field("treeName", myreader.GetString(9), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field treeNameField = new Field("treeName", fileReader.GetString(9), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(treeNameField);
-                        Field nodeSerField = new Field("nodeSer", myreader.GetString(10), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field nodeSerField = new Field("nodeSer", fileReader.GetString(10), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(nodeSerField);
-                        Field fWeightField = new Field("fWeight", myreader.GetDouble(11).ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field fWeightField = new Field("fWeight", fileReader.GetDouble(11).ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(fWeightField);
                         //将文档添加到索引
                         writer.AddDocument(doc);
@@ -136,31 +136,31 @@ namespace CYREZO.IndexFiles
                     {
                     }
                 }
-                myreader.Close();
+                fileReader.Close();
 
                 string sqlString = "SELECT * FROM mobile WHERE (isindex is null or isindex ='0') and (knowtreename is not null) and (knownodeserial is not null and knownodeserial !='0')";
                 myCommand.CommandText = sqlString;
-                myReader = myCommand.ExecuteReader();
-                while (myReader.Read())
+                productReader = myCommand.ExecuteReader();
+                while (productReader.Read())
                 {
                     try
                     {
                         //添加索引域
                         Document doc = new Document();
-                        String dataId = myReader["dataId"].ToString().Trim();
+                        String dataId = productReader["dataId"].ToString().Trim();
                         Field dataIdField = new Field("dataId", dataId.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(dataIdField);
-                        String code = myReader["code"].ToString().Trim();
+                        String code = productReader["code"].ToString().Trim();
                         Field codeField = new Field("code", code.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(codeField);
-                        String brand = myReader["brand"].ToString().Trim();
+                        String brand = productReader["brand"].ToString().Trim();
                         Field brandField = new Field("brand", brand.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(brandField);
-                        String knowtreename = myReader["knowTreeName"].ToString().Trim();
+                        String knowtreename = productReader["knowTreeName"].ToString().Trim();
                         Field knowtreenameField = new Field("knowTreeName", knowtreename.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(knowtreenameField);
                         //可能会有多个
-                        String knowNodeSerial = myReader["knowNodeSerial"].ToString().Trim();
+                        String knowNodeSerial = productReader["knowNodeSerial"].ToString().Trim();
                         Field knowNodeSerialField = new Field("knowNodeSerial", knowNodeSerial, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.YES);
                         doc.Add(knowNodeSerialField);
 
@@ -171,13 +171,13 @@ namespace CYREZO.IndexFiles
                         doc.Add(fileTypeField);
                         //将文档添加到索引
                         writer.AddDocument(doc);
-                        dataIds.Add(myReader["dataId"]);
+                        dataIds.Add(productReader["dataId"]);
                     }
                     catch (Exception e) 
                     {
                     }
                 }
-                myReader.Close();
+                productReader.Close();
 
                 writer.SetUseCompoundFile(true);
                 writer.Optimize();
@@ -209,8 +209,8 @@ namespace CYREZO.IndexFiles
             finally
             {
                 //出错时也关闭读取器和索引器，释放数据库连接和索引的写锁
-                if (myreader != null) myreader.Close();
-                if (myReader != null) myReader.Close();
+                if (fileReader != null) fileReader.Close();
+                if (productReader != null) productReader.Close();
                 if (writer != null) writer.Close();
             }
         }

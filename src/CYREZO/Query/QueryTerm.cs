@@ -23,7 +23,7 @@ namespace CYREZO.Query
 /// <summary>
 /// 用于查询词的扩充，为每一个conp产生一个同义词ArrayList
 /// </summary>
-		private ArrayList _CollecitonSynTerms = null;
+		private ArrayList _CollectionSynTerms = null;
 		/// <summary>
 		/// 设置或 取得用户查询字串
 		/// </summary>
@@ -46,14 +46,14 @@ namespace CYREZO.Query
 			_userQueryString = "";
 			doMain = thisDomain;
 			_CollectionQueryTermList = new ArrayList();
-			_CollecitonSynTerms = new ArrayList();
+			_CollectionSynTerms = new ArrayList();
 		}
 		public QueryTerm(Connet.Domain thisDomain,string searcher)
 		{
 			_userQueryString = searcher;
 			_domain = thisDomain;
 			_CollectionQueryTermList = new ArrayList();
-			_CollecitonSynTerms = new ArrayList();
+			_CollectionSynTerms = new ArrayList();
 		}
 /// <summary>
 /// 根据查询串得到所有查询词，并返回由ArrayList构成的ArrayList
@@ -62,7 +62,7 @@ namespace CYREZO.Query
 		private ArrayList privateGetAllQueryTerms()
 		{
 			ArrayList arrConpSerial = new ArrayList(); 
-			_CollecitonSynTerms.Clear();
+			_CollectionSynTerms.Clear();
 			if(_userQueryString=="")
 				return arrConpSerial;
 			string strQuery = _userQueryString;
@@ -86,7 +86,7 @@ namespace CYREZO.Query
 			QueryInf queryInf = new QueryInf();
 			Hashtable hSynIndex = new Hashtable();
 			int iCurrIndex =0;
-			foreach(SynConcept synconpCurr in _CollecitonSynTerms)
+			foreach(SynConcept synconpCurr in _CollectionSynTerms)
 			{
 				hSynIndex.Add(synconpCurr.index,iCurrIndex);
 				iCurrIndex++;
@@ -97,8 +97,8 @@ namespace CYREZO.Query
 				if(hSynIndex.Contains(iTmpIndex))
 				{
 					QueryKeyWords qkwSyn = new QueryKeyWords();
-					qkwSyn.word = ((SynConcept)_CollecitonSynTerms[(int)hSynIndex[iTmpIndex]]).baseConpName;
-					foreach (Concept conp in ((SynConcept)_CollecitonSynTerms[(int)hSynIndex[iTmpIndex]]).SynConceptList)
+					qkwSyn.word = ((SynConcept)_CollectionSynTerms[(int)hSynIndex[iTmpIndex]]).baseConpName;
+					foreach (Concept conp in ((SynConcept)_CollectionSynTerms[(int)hSynIndex[iTmpIndex]]).SynConceptList)
 						qkwSyn.orWords.Add(conp.ConcName);
 					queryInf.queryKeyWords.Add(qkwSyn);
 				}
@@ -187,7 +187,7 @@ namespace CYREZO.Query
 						{
 							boolTag = true;
 							_CollectionQueryTermList.Insert(i,arrKnAndLevel);
-							foreach(SynConcept synconpCurr in _CollecitonSynTerms)
+							foreach(SynConcept synconpCurr in _CollectionSynTerms)
 								if(synconpCurr.index >= i)
 									synconpCurr.index++;
 							break;
@@ -361,7 +361,7 @@ namespace CYREZO.Query
 							synconpTmp.baseConpName = ((Phrase)conpList[i]).Phrase;
 							synconpTmp.index = realArrCon.Count-1;
 							synconpTmp.SynConceptList = arrTmpThesaurus;
-							_CollecitonSynTerms.Add(synconpTmp);
+							_CollectionSynTerms.Add(synconpTmp);
 						}
 					}
 					else
@@ -373,7 +373,7 @@ namespace CYREZO.Query
 							synconpTmp.baseConpName = ((Phrase)conpList[i]).Phrase;
 							synconpTmp.index = realArrCon.Count-1;
 							synconpTmp.SynConceptList = arrTmpThesaurus;
-							_CollecitonSynTerms.Add(synconpTmp);
+							_CollectionSynTerms.Add(synconpTmp);
 						}
 					}
 				}

@@ -121,10 +121,10 @@ namespace CYREZO.Query
             {
                 //每一个&&或||修饰的ArrayList都对应一个ExpandedList对象
                 ArrayList expQueryTermsTemp = new ArrayList();
-                bool blogWhihAdd = false;
+                bool bAdd = false;
                 if (collectionLogic.Substring(0, 2) == "&&")
                 {
-                    blogWhihAdd = true;
+                    bAdd = true;
                 }
                 string collectionStr = collectionLogic.Substring(2, collectionLogic.Length - 2);
                 // 步骤2：解析
@@ -292,7 +292,7 @@ namespace CYREZO.Query
         /// <returns></returns>
         public ArrayList GetLastEpResult(ArrayList epNodesList, ArrayList resTrictionList)
         {
-            ArrayList retturnList = new ArrayList();
+            ArrayList returnList = new ArrayList();
             foreach(ExpandedKnowNode epNode in epNodesList)
             {
                 bool filterdByRes = true;
@@ -306,10 +306,10 @@ namespace CYREZO.Query
                 }
                 if (filterdByRes)   //如果实体结点符合限制条件，则保存在结果列表中；
                 {
-                    retturnList.Add(epNode);
+                    returnList.Add(epNode);
                 }
             }
-            return retturnList;
+            return returnList;
         }
 
         /// <summary>

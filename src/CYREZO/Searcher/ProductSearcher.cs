@@ -23,7 +23,7 @@ namespace CYREZO.Searcher
         private DataTable filesTable = new DataTable("tenResults");        //10条搜索结果集合
         private DataTable[] resultsTable;
         private string _strQuery = "";
-        private static string dir = "c:\\productndex";
+        private static string dir = "c:\\productindex";
         /// <summary>
         /// 构造函数
         /// </summary>
@@ -65,7 +65,7 @@ namespace CYREZO.Searcher
                 
                 QueryTerms terms = new QueryTerms(Utility.PublicModel.domain,strQuery.Trim());
 
-                BooleanQuery disBabyQuery = new BooleanQuery();
+                BooleanQuery query = new BooleanQuery();
                 BooleanQuery kNodeQuery = new BooleanQuery();
 
                 /////////创建查询语句/////////////
@@ -86,10 +86,10 @@ namespace CYREZO.Searcher
                     int total1 = teemps.Length();
                 }
                 
-                disBabyQuery.Add(kNodeQuery, BooleanClause.Occur.MUST);
+                query.Add(kNodeQuery, BooleanClause.Occur.MUST);
 
                 /////////////搜索///////////////
-                Hits hits = search.Search(disBabyQuery);
+                Hits hits = search.Search(query);
                 int total2 = hits.Length();
 
                 string filter = "";
