@@ -97,8 +97,7 @@ namespace CYREZO.Searcher
                 
                 queryS.userQueryString=strQuery;
              
-                QueryInf queryInfS = new QueryInf();
-                queryInfS = queryS.GetAllQueryTerms();
+                QueryInf queryInfS = queryS.GetAllQueryTerms();
                 BooleanQuery query=new BooleanQuery();
                 BooleanQuery queryKnowNode=new BooleanQuery();
                 BooleanQuery queryfileName=new BooleanQuery();
@@ -131,11 +130,6 @@ namespace CYREZO.Searcher
                     query_fileName.Add(new TermQuery(new Term("fileContent",currentKW.word.Trim())),BooleanClause.Occur.SHOULD);
                     _strQuery=_strQuery+" "+currentKW.word.Trim();
                     
-                    Hits hits=search.Search(query_fileName);
-                    
-                    int num=hits.Length();
-
-                  
                     for(int j=0;j<currentKW.orWords.Count;j++)
                     {
                         query_fileName.Add(new TermQuery(new Term("fileContent",currentKW.orWords[j].ToString())),BooleanClause.Occur.SHOULD);
@@ -247,8 +241,8 @@ namespace CYREZO.Searcher
                     for(int i=start;i<end;i++,j++)
                     {
                         filesTable.Rows.Add(rows[i].ItemArray);
-                        ((DataRow)filesTable.Rows[j])["fileAbstract"]=GetAbstract(_strQuery,rows[i]);
-                        ((DataRow)filesTable.Rows[j])["filesCount"]=rows.Length;
+                        filesTable.Rows[j]["fileAbstract"]=GetAbstract(_strQuery,rows[i]);
+                        filesTable.Rows[j]["filesCount"]=rows.Length;
                     }
                 }
                 resultsTable[0]=nodesTable;
@@ -288,8 +282,8 @@ namespace CYREZO.Searcher
                         for(int i=start;i<end;i++,j++)
                         {
                             filesTable.Rows.Add(table.Rows[i].ItemArray);
-                            ((DataRow)filesTable.Rows[j])["fileAbstract"]=GetAbstract(_strQuery,(DataRow)table.Rows[i]);
-                            ((DataRow)filesTable.Rows[j])["filesCount"]=table.Rows.Count;
+                            filesTable.Rows[j]["fileAbstract"]=GetAbstract(_strQuery,table.Rows[i]);
+                            filesTable.Rows[j]["filesCount"]=table.Rows.Count;
                         }
                     }
                 }
@@ -304,8 +298,8 @@ namespace CYREZO.Searcher
                         for(int i=start;i<end;i++,j++)
                         {
                             filesTable.Rows.Add(rows[i].ItemArray);
-                            ((DataRow)filesTable.Rows[j])["fileAbstract"]=GetAbstract(_strQuery,rows[i]);
-                            ((DataRow)filesTable.Rows[j])["filesCount"]=rows.Length;
+                            filesTable.Rows[j]["fileAbstract"]=GetAbstract(_strQuery,rows[i]);
+                            filesTable.Rows[j]["filesCount"]=rows.Length;
                         }
                     }
 
@@ -331,8 +325,7 @@ namespace CYREZO.Searcher
 				r["fileId"]=fileIds[i].Trim();
 				DataRow rr=results.Rows.Find(fileIds[i].Trim());
 				string strFile=(string)rr["fileFrom"];
-				string strAbstract="";
-                strAbstract=GetAbstract(_strQuery,(DataRow)rr);
+				string strAbstract=GetAbstract(_strQuery,rr);
 				r["fileAbstract"]=strAbstract;
 				abstractTable.Rows.Add(r);
 
@@ -351,8 +344,7 @@ namespace CYREZO.Searcher
                 DataRow r=abstractTable.NewRow();
                 DataRow rr=fileIdsRow[i];
                 r["fileId"]=rr["fileId"];
-                string strAbstract="";
-                strAbstract=GetAbstract(_strQuery,rr);
+                string strAbstract=GetAbstract(_strQuery,rr);
                 r["fileAbstract"]=strAbstract;
                 abstractTable.Rows.Add(r);
             }
@@ -424,8 +416,7 @@ namespace CYREZO.Searcher
             
             content=content.Replace("\r\n","");
             content=content.Replace(" ","");
-            string ss=strQuery.Trim();
-            string[] strQueryArr=ss.Trim().Split(' ');
+            string[] strQueryArr=strQuery.Split(' ');
             string strAbstract="";
             int i = 0;
             try

@@ -51,21 +51,21 @@ namespace CYREZO.IndexFiles
                     {
                         Document doc=new Document();
                         string dataId = sprd["dataId"].ToString().Trim();
-                        Field f_dataId=new Field ("dataId",dataId.ToString ()
+                        Field f_dataId=new Field ("dataId",dataId
 							,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(f_dataId);
                         string code = sprd["code"].ToString().Trim();
-                        Field f_code = new Field("code", code.ToString()
+                        Field f_code = new Field("code", code
                             , Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(f_code);
 
 						string brand = sprd["brand"].ToString().Trim();
-						Field f_brand=new Field("brand",brand.ToString()
+						Field f_brand=new Field("brand",brand
                             ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(f_brand);
 
                         string knowTreeName = sprd["knowTreeName"].ToString().Trim();
-                        Field f_knowTreeName=new Field("knowTreeName",knowTreeName.ToString()
+                        Field f_knowTreeName=new Field("knowTreeName",knowTreeName
                             ,Field.Store.YES,Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(f_knowTreeName);
 
@@ -250,9 +250,9 @@ namespace CYREZO.IndexFiles
                     try
                     {
                         int fileId = sprfile.GetInt32(0);
-                        string fileTitle = sprfile.GetString(1).ToString();
+                        string fileTitle = sprfile.GetString(1);
                         DateTime fileDate = sprfile.GetDateTime(3);
-                        string fileFrom = sprfile.GetString(2).ToString();
+                        string fileFrom = sprfile.GetString(2);
                         string fileUrl = sprfile.GetString(4);
                         int fileType = sprfile.GetInt32(7);
 

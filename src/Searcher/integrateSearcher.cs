@@ -91,8 +91,7 @@ namespace CYREZO.Searcher
 		/// <returns></returns>
 		public string GetQuery()
 		{
-			string str="语义分析内容："+_strQuery;
-			return str;
+			return "语义分析内容："+_strQuery;
 		}
 
 		/// <summary>
@@ -613,8 +612,7 @@ namespace CYREZO.Searcher
 				
 				DataRow drr=results.Select("fileId='"+fileIds[i].Trim().Replace("'","''")+"'")[0];
 				string title=(string)drr["fileFrom"];		
-				string strAb=GetAbstract(_strQuery,drr);
-				dr["fileAbstract"]=strAb;
+				dr["fileAbstract"]=GetAbstract(_strQuery,drr);
 				dt.Rows.Add(dr);
 			}
 			return dt;
@@ -635,8 +633,7 @@ namespace CYREZO.Searcher
 				System.Data.DataRow dr=dt.NewRow();
 				DataRow drr=fileIdsRow[i];
 				dr["fileId"]=drr["fileId"];
-				string strAb=GetAbstract(_strQuery,drr);
-				dr["fileAbstract"]=strAb;
+				dr["fileAbstract"]=GetAbstract(_strQuery,drr);
 				dt.Rows.Add(dr);
 			}
 			return dt;

@@ -80,14 +80,12 @@ namespace CYREZO.Query
 				}
 				string numpattern = @"\d+";
 				Regex numpat = new Regex(numpattern);
-				MatchCollection mc1;
-				mc1 = numpat.Matches(newMatch.ToString());
+				MatchCollection mc1 = numpat.Matches(newMatch.ToString());
 				MinValue =System.Convert.ToDouble(mc1[0].ToString()) ;
 				MaxValue = System.Convert.ToDouble(mc1[1].ToString());
 				if (MinValue > MaxValue)
 				{
-					double temp;
-					temp = MaxValue;
+					double temp = MaxValue;
 					MaxValue = MinValue;
 					MinValue = temp;
 				}
@@ -110,10 +108,8 @@ namespace CYREZO.Query
 				}
 				string numpattern = @"\d+";
 				Regex numpat = new Regex(numpattern);
-				Match newMatch1;
-				newMatch1 = numpat.Match(newMatch.ToString());
-				double val;
-				val = System.Convert.ToDouble(newMatch1.ToString());
+				Match newMatch1 = numpat.Match(newMatch.ToString());
+				double val = System.Convert.ToDouble(newMatch1.ToString());
 				MoneyRestriction mr = new MoneyRestriction(val, val, "大约", "&&");
 				AttriRes.Add(mr);
 			}
@@ -131,7 +127,6 @@ namespace CYREZO.Query
 			{
 				if (moneys >= mn.MoneyLow && moneys <= mn.MoneyHigh)
 				{
-					sta = new ArrayList();
 					sta = (ArrayList)Utilities.ProductPriceHashTable[moneys];
 					foreach (string keywhere in sta)
 					{

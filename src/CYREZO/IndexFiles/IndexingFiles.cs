@@ -62,9 +62,9 @@ namespace CYREZO.IndexFiles
                     try
                     {
                         int fileId = read.GetInt32(0);
-                        string fileTitle = read.GetString(1).ToString();
+                        string fileTitle = read.GetString(1);
                         DateTime fileTime = read.GetDateTime(3);
-                        string fileFrom = read.GetString(2).ToString();
+                        string fileFrom = read.GetString(2);
                         string fileUrl = read.GetString(4);
                         int fileType = read.GetInt32(7);
                         if (read.IsDBNull(6)) continue;
@@ -161,9 +161,8 @@ namespace CYREZO.IndexFiles
                         writer.AddDocument(doc);
                         indexedIds.Add(fileId);
                     }
-                    catch (Exception e1)
+                    catch (Exception)
                     {
-                        Exception e = e1;
                     }
                 }
                 read.Close();

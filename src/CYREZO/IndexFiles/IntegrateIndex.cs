@@ -50,13 +50,13 @@ namespace CYREZO.IndexFiles
                     try
                     {
                         int fileId = fileReader.GetInt32(0);
-                        string fileTitle = fileReader.GetString(1).ToString();
+                        string fileTitle = fileReader.GetString(1);
                         DateTime fileDate = fileReader.GetDateTime(3);
-                        string fileFrom = fileReader.GetString(2).ToString();
+                        string fileFrom = fileReader.GetString(2);
                         String fileUrl = fileReader.GetString(4);
                         int fileType = fileReader.GetInt32(7);
                         if (fileReader.IsDBNull(6))
-                            continue; ;
+                            continue;
                         string fileExt = fileReader.GetString(6).Trim();
                         //添加索引域
                         Document doc = new Document();
@@ -148,16 +148,16 @@ namespace CYREZO.IndexFiles
                         //添加索引域
                         Document doc = new Document();
                         String dataId = productReader["dataId"].ToString().Trim();
-                        Field dataIdField = new Field("dataId", dataId.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field dataIdField = new Field("dataId", dataId, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(dataIdField);
                         String code = productReader["code"].ToString().Trim();
-                        Field codeField = new Field("code", code.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field codeField = new Field("code", code, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(codeField);
                         String brand = productReader["brand"].ToString().Trim();
-                        Field brandField = new Field("brand", brand.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field brandField = new Field("brand", brand, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(brandField);
                         String knowtreename = productReader["knowTreeName"].ToString().Trim();
-                        Field knowtreenameField = new Field("knowTreeName", knowtreename.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
+                        Field knowtreenameField = new Field("knowTreeName", knowtreename, Field.Store.YES, Field.Index.UN_TOKENIZED, Field.TermVector.NO);
                         doc.Add(knowtreenameField);
                         //可能会有多个
                         String knowNodeSerial = productReader["knowNodeSerial"].ToString().Trim();

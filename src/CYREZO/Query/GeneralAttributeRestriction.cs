@@ -45,8 +45,7 @@ namespace CYREZO.Query
                 }
                 //查看属性值中是否包含value，一个节点的属性值可能是字符串集
                 bool appereFlag = false;
-                ArrayList attriValList = null;
-                attriValList = Utilities.GetObjString(attri.AttrValue);
+                ArrayList attriValList = Utilities.GetObjString(attri.AttrValue);
                 foreach (String attrVal in attriValList)
                 {
                     if (attrVal.Contains(this.value))
@@ -58,8 +57,7 @@ namespace CYREZO.Query
                 if (!appereFlag)//属性值没有出现
                     continue;
                 //查看属性名是否同属性名列表中匹配
-                ArrayList attriNameList = null;
-                attriNameList = Utilities.GetObjString(attri.AttrName);
+                ArrayList attriNameList = Utilities.GetObjString(attri.AttrName);
                 foreach (String attriName in attriNameList)
                 {
                     if (this.attriNameList.Contains(attriName))

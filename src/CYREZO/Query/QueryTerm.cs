@@ -129,8 +129,7 @@ namespace CYREZO.Query
 						QueryKeyWords qkwConp = new QueryKeyWords();
 						qkwConp.word = ((Concept)objAssocTree).ConcName;
 						boolConp = true;
-						ArrayList arrSynConpTmp = new ArrayList();
-						arrSynConpTmp = GetThesaurusConp((Concept)objAssocTree);
+						ArrayList arrSynConpTmp = GetThesaurusConp((Concept)objAssocTree);
 						if(arrSynConpTmp.Count>0)
 							qkwConp.orWords = arrSynConpTmp;
 						queryInf.queryKeyWords.Add(qkwConp);
@@ -235,7 +234,7 @@ namespace CYREZO.Query
 			}
 			catch(Exception e)
 			{
-				throw new Exception(e.Message.ToString());
+				throw new Exception(e.Message);
 			}
 		}
         /// <summary>
@@ -266,7 +265,7 @@ namespace CYREZO.Query
 			}
 			catch(Exception e)
 			{
-				throw new Exception(e.Message.ToString());
+				throw new Exception(e.Message);
 			}
 		}
 //得到查询词串对应的某个树节点
@@ -292,8 +291,7 @@ namespace CYREZO.Query
 					ArrayList arrTmpThesaurus = new ArrayList();
 					foreach(Concept TmpConp in ((Phrase)conpList[i]).Meaning)
 					{
-						ArrayList arrTmpThesaurusToTmpConp = new ArrayList();
-						arrTmpThesaurusToTmpConp = GetThesaurusConp(TmpConp);
+						ArrayList arrTmpThesaurusToTmpConp = GetThesaurusConp(TmpConp);
 						arrTmpThesaurus.AddRange(arrTmpThesaurusToTmpConp);
 						foreach(KnowTree ktTmpTree in _domain.KnowTreeList)
 						{

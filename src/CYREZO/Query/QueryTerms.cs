@@ -453,8 +453,7 @@ namespace CYREZO.Query
                 {
                     continue;
                 }
-                string strSplitsToConj = strTemp;
-                strSplitsToConj = strSplitsToConj.Replace("||", "|");
+                string strSplitsToConj = strTemp.Replace("||", "|");
                 if (strSplitsToConj.IndexOf('|') == -1)
                 {
                     strSplitsToConj = "&&" + strSplitsToConj;
@@ -465,9 +464,7 @@ namespace CYREZO.Query
                     string[] strSplitsToConj2 = strSplitsToConj.Split('|');
                     foreach(string strTemp2 in strSplitsToConj2)
                     {
-                        string conj = strTemp2;
-                        conj = "||" + conj;
-                        resArrPP.Add(conj);
+                        resArrPP.Add("||" + strTemp2);
                     }
                 }
             }
@@ -560,8 +557,7 @@ namespace CYREZO.Query
                         expandedList.Add(knExpTemp);
                     }
 
-                    ArrayList cpList = new ArrayList();
-                    cpList = GetThesaurusConp(cp);
+                    ArrayList cpList = GetThesaurusConp(cp);
                     //设定各个结点的层次只是都是sys
                     foreach (Concept css in cpList)
                     {

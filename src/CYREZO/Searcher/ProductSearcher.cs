@@ -75,15 +75,9 @@ namespace CYREZO.Searcher
                 {
                     ExpandedKnowNode enode = (ExpandedKnowNode)kNodeDeriveList[i];
                     BooleanQuery reduced = new BooleanQuery();
-                    reduced.Add(new TermQuery(new Term("knowNodeSerial", enode.corKnode.Serial.ToString())), BooleanClause.Occur.SHOULD);
-                    Hits teemps = search.Search(reduced);
-                    int total = teemps.Length();
+                    reduced.Add(new TermQuery(new Term("knowNodeSerial", enode.corKnode.Serial)), BooleanClause.Occur.SHOULD);
                     _strQuery = _strQuery + " " + enode.corKnode.Name.Trim();
                     kNodeQuery.Add(reduced, BooleanClause.Occur.SHOULD);
-
-
-                    Hits teemps1 = search.Search(new TermQuery(new Term("knowNodeSerial", enode.corKnode.Serial.ToString())));
-                    int total1 = teemps.Length();
                 }
                 
                 query.Add(kNodeQuery, BooleanClause.Occur.MUST);
