@@ -11,7 +11,7 @@ using Xunit;
 namespace CYREZO.Tests
 {
 	/// <summary>
-	/// One test a job (J1-J15 of the map), on the example's sample data.
+	/// One test a job, on the example's sample data.
 	/// </summary>
 	[Collection("sample")]
 	public class JobTests
@@ -24,7 +24,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J1_UpdateCatStoresEachFilesBestNode()
+		public void UpdateCatStoresEachFilesBestNode()
 		{
 			Assert.True(sample.Categorized);
 			DataTable files = DataBase.GetTable("fileInfos", "1=1 order by fileId");
@@ -36,7 +36,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J2_IndexFilesWritesCategoriesOfEachFile()
+		public void IndexFilesWritesCategoriesOfEachFile()
 		{
 			Assert.Equal(new string[] { "2", "4" }, SampleFixture.Stored(SampleFixture.Find("c:\\index", "fileCategory", "摩托罗拉"), "fileId"));
 			Assert.Equal(new string[] { "1" }, SampleFixture.Stored(SampleFixture.Find("c:\\index", "fileContent", "蓝牙"), "fileId"));
@@ -44,7 +44,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J3_IndexFilesVideoWritesFilesAndProducts()
+		public void IndexFilesVideoWritesFilesAndProducts()
 		{
 			Assert.Equal(new string[] { "1", "2", "3" }, SampleFixture.Stored(SampleFixture.Find("c:\\filesvideo", "fileType", "3"), "dataId"));
 			Assert.Equal(new string[] { "1" }, SampleFixture.Stored(SampleFixture.Find("c:\\filesvideo", "fileCategory", "诺基亚"), "fileId"));
@@ -52,21 +52,21 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J4_IndexingWritesProductsAndFilesOnTheirNodes()
+		public void IndexingWritesProductsAndFilesOnTheirNodes()
 		{
 			Assert.Equal(new string[] { "3" }, SampleFixture.Stored(SampleFixture.Find("c:\\integrateindex", "knowNodeSerial", "0201"), "dataId"));
 			Assert.Equal(new string[] { "2", "4" }, SampleFixture.Stored(SampleFixture.Find("c:\\integrateindex", "knowNodeSerial", "02"), "fileId"));
 		}
 
 		[Fact]
-		public void J5_IndexProductInfoWritesTheProductsNodes()
+		public void IndexProductInfoWritesTheProductsNodes()
 		{
 			Assert.Equal(new string[] { "诺基亚3250" }, SampleFixture.Stored(SampleFixture.Find("c:\\productindex", "dataId", "2"), "knowNodeName"));
 			Assert.Equal(new string[] { "3" }, SampleFixture.Stored(SampleFixture.Find("c:\\productindex", "knowNodeSerial", "0201"), "dataId"));
 		}
 
 		[Fact]
-		public void J6_SearchFindsFilesOfTheNodeWithTheKeyword()
+		public void SearchFindsFilesOfTheNodeWithTheKeyword()
 		{
 			DataTable found = new Search().Results("手机 音乐");
 			Assert.Equal(new string[] { "1", "2", "4" }, Ids(found.Select()));
@@ -91,7 +91,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J7_ProductSearcherFindsProductsWithTheirAbstract()
+		public void ProductSearcherFindsProductsWithTheirAbstract()
 		{
 			DataTable found = new ProductSearcher().Results("诺基亚 蓝牙");
 			Assert.Equal(new string[] { "1", "2" }, Ids(found.Select("", "dataId"), "dataId"));
@@ -109,7 +109,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J8_IntegrateSearcherFindsProductsAndFilesOfTheExpandedNodes()
+		public void IntegrateSearcherFindsProductsAndFilesOfTheExpandedNodes()
 		{
 			integrateSearcher searcher = new integrateSearcher();
 			DataTable found = searcher.Results("诺基亚");
@@ -138,7 +138,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J9_QueryTermsExpandsToNodesUnderRestrictions()
+		public void QueryTermsExpandsToNodesUnderRestrictions()
 		{
 			QueryTerms terms = new QueryTerms(PublicModel.domain, "诺基亚 蓝牙");
 			ArrayList nodes = terms.ExpandedQueryStr();
@@ -153,7 +153,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J10_QueryTermSplitsNodesAndKeywords()
+		public void QueryTermSplitsNodesAndKeywords()
 		{
 			QueryTerm term = new QueryTerm(PublicModel.domain, "诺基亚 拍照 音乐");
 			QueryInf inf = term.GetAllQueryTerms();
@@ -175,7 +175,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J11_AttributesAnalysisFindsEachKindOfRestriction()
+		public void AttributesAnalysisFindsEachKindOfRestriction()
 		{
 			ArrayList found = new AttributesAnalysis(PublicModel.domain, "诺基亚 1000到2000元 6300 蓝牙 黑色").AttriRestriction;
 			Assert.Equal(4, found.Count);
@@ -188,7 +188,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J12_MoneyGivesTheRangeOfItsWord()
+		public void MoneyGivesTheRangeOfItsWord()
 		{
 			Money money = new Money(1000, 2000, "上下", "&&");
 			Assert.Equal(800, money.MoneyLow);
@@ -197,7 +197,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J13_CollectionQueryTermSumsItsTermsWeights()
+		public void CollectionQueryTermSumsItsTermsWeights()
 		{
 			CollectionQueryTerm terms = new CollectionQueryTerm();
 			terms.Add(new SingleQueryTerm("手机", "01", 0.5));
@@ -206,7 +206,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J14_DocumentModelHandsItsFieldsOn()
+		public void DocumentModelHandsItsFieldsOn()
 		{
 			CYREZO.Documents.Document doc = new CYREZO.Documents.Document();
 			Assert.Null(new VSESOA.Index.FieldInfo(doc).Fields());
@@ -219,7 +219,7 @@ namespace CYREZO.Tests
 		}
 
 		[Fact]
-		public void J15_DataBaseOpensAndClosesItsConnection()
+		public void DataBaseOpensAndClosesItsConnection()
 		{
 			VSESOA.Store.DataBase db = new VSESOA.Store.DataBase("Data Source=sample.db");
 			Assert.True(db.Open());
