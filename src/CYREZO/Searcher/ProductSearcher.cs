@@ -23,7 +23,7 @@ namespace CYREZO.Searcher
         private DataTable filesTable = new DataTable("tenResults");        //10条搜索结果集合
         private DataTable[] resultsTable;
         private string _strQuery = "";
-        private static string dir = "c:\\productndex";
+        private static string dir = "c:\\productindex";
         /// <summary>
         /// 构造函数
         /// </summary>
@@ -65,7 +65,7 @@ namespace CYREZO.Searcher
                 
                 QueryTerms terms = new QueryTerms(Utility.PublicModel.domain,strQuery.Trim());
 
-                BooleanQuery disBabyQuery = new BooleanQuery();
+                BooleanQuery query = new BooleanQuery();
                 BooleanQuery kNodeQuery = new BooleanQuery();
 
                 /////////创建查询语句/////////////
@@ -75,21 +75,15 @@ namespace CYREZO.Searcher
                 {
                     ExpandedKnowNode enode = (ExpandedKnowNode)kNodeDeriveList[i];
                     BooleanQuery reduced = new BooleanQuery();
-                    reduced.Add(new TermQuery(new Term("knowNodeSerial", enode.corKnode.Serial.ToString())), BooleanClause.Occur.SHOULD);
-                    Hits teemps = search.Search(reduced);
-                    int total = teemps.Length();
+                    reduced.Add(new TermQuery(new Term("knowNodeSerial", enode.corKnode.Serial)), BooleanClause.Occur.SHOULD);
                     _strQuery = _strQuery + " " + enode.corKnode.Name.Trim();
                     kNodeQuery.Add(reduced, BooleanClause.Occur.SHOULD);
-
-
-                    Hits teemps1 = search.Search(new TermQuery(new Term("knowNodeSerial", enode.corKnode.Serial.ToString())));
-                    int total1 = teemps.Length();
                 }
                 
-                disBabyQuery.Add(kNodeQuery, BooleanClause.Occur.MUST);
+                query.Add(kNodeQuery, BooleanClause.Occur.MUST);
 
                 /////////////搜索///////////////
-                Hits hits = search.Search(disBabyQuery);
+                Hits hits = search.Search(query);
                 int total2 = hits.Length();
 
                 string filter = "";

@@ -121,10 +121,10 @@ namespace CYREZO.Query
             {
                 //每一个&&或||修饰的ArrayList都对应一个ExpandedList对象
                 ArrayList expQueryTermsTemp = new ArrayList();
-                bool blogWhihAdd = false;
+                bool bAdd = false;
                 if (collectionLogic.Substring(0, 2) == "&&")
                 {
-                    blogWhihAdd = true;
+                    bAdd = true;
                 }
                 string collectionStr = collectionLogic.Substring(2, collectionLogic.Length - 2);
                 // 步骤2：解析
@@ -292,7 +292,7 @@ namespace CYREZO.Query
         /// <returns></returns>
         public ArrayList GetLastEpResult(ArrayList epNodesList, ArrayList resTrictionList)
         {
-            ArrayList retturnList = new ArrayList();
+            ArrayList returnList = new ArrayList();
             foreach(ExpandedKnowNode epNode in epNodesList)
             {
                 bool filterdByRes = true;
@@ -306,10 +306,10 @@ namespace CYREZO.Query
                 }
                 if (filterdByRes)   //如果实体结点符合限制条件，则保存在结果列表中；
                 {
-                    retturnList.Add(epNode);
+                    returnList.Add(epNode);
                 }
             }
-            return retturnList;
+            return returnList;
         }
 
         /// <summary>
@@ -453,8 +453,7 @@ namespace CYREZO.Query
                 {
                     continue;
                 }
-                string strSplitsToConj = strTemp;
-                strSplitsToConj = strSplitsToConj.Replace("||", "|");
+                string strSplitsToConj = strTemp.Replace("||", "|");
                 if (strSplitsToConj.IndexOf('|') == -1)
                 {
                     strSplitsToConj = "&&" + strSplitsToConj;
@@ -465,9 +464,7 @@ namespace CYREZO.Query
                     string[] strSplitsToConj2 = strSplitsToConj.Split('|');
                     foreach(string strTemp2 in strSplitsToConj2)
                     {
-                        string conj = strTemp2;
-                        conj = "||" + conj;
-                        resArrPP.Add(conj);
+                        resArrPP.Add("||" + strTemp2);
                     }
                 }
             }
@@ -560,8 +557,7 @@ namespace CYREZO.Query
                         expandedList.Add(knExpTemp);
                     }
 
-                    ArrayList cpList = new ArrayList();
-                    cpList = GetThesaurusConp(cp);
+                    ArrayList cpList = GetThesaurusConp(cp);
                     //设定各个结点的层次只是都是sys
                     foreach (Concept css in cpList)
                     {
